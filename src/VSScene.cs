@@ -152,9 +152,9 @@ public class VSScene: MonoBehaviour, OnButtonClickListener {
 			pos2.Set(-width, 57, item1.transform.position.z);
 			
 			TweenPosition tween1 = item0.GetComponent<TweenPosition>();
-			TweenPosition tween2 = item1.GetComponent<TweenPosition>();
+			TweenPosition tween3 = item1.GetComponent<TweenPosition>();
 			tween1.enabled = false;
-			tween2.enabled = false;
+			tween3.enabled = false;
 
 			item0.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("player" + difficultyLast, typeof(Texture2D));
 

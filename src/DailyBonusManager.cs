@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DailyBonusManager : MonoBehaviour, OnButtonClickListener {
+    public void OnButtonClick(int buttonId) {
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class DifficultyManager : MonoBehaviour {
+    public void SetDifficultyLevel(int difficulty) { }
+}

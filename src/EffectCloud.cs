@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class EffectCloud : MonoBehaviour {
+    public float speed;
+}

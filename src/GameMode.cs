@@ -1,0 +1,7 @@
+public enum GameMode {
+    Single,
+    Vs,
+    VsOnline,
+    Reward,
+    Gift
+}

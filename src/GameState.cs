@@ -1,0 +1,9 @@
+public enum GameState {
+    Prepare,
+    Idle,
+    StartTouching,
+    Touching,
+    Flying,
+    Dead,
+    CameraMoveBack
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class InputManager : MonoBehaviour {
+    public void AddGameSceneInputDelegate(InputDelegate inputDelegate) { }
+}

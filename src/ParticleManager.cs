@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ParticleManager : MonoBehaviour {
+    public void SetColor(Color start, Color middle, Color end) { }
+}

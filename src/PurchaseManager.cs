@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PurchaseManager : MonoBehaviour, OnButtonClickListener {
+    public void OnButtonClick(int buttonId) {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// A scene's single behaviour of its kind, reachable while its scene runs.
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
+    public static T Instance { get; private set; }
+
+    protected virtual void Awake() {
+        Instance = this as T;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VsOnlineStageManager : MonoBehaviour, OnButtonClickListener {
+    public void OnButtonClick(int buttonId) {
+    }
+}
