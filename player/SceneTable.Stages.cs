@@ -9,11 +9,19 @@ public static partial class SceneTable {
         VSScene vs = Hidden(ui, "panelVS").AddComponent<VSScene>();
         vs.difficultyManager = Child(vs.transform, "difficulty").AddComponent<DifficultyManager>();
         vs.soundManager = SingletonDontDestroy<SoundManager>.Instance;
+        vs.spriteLock = Child(vs.transform, "spriteLock");
+        vs.spriteLock.AddComponent<UISprite>().spriteName = "lock";
 
         VsOnlineStageManager online = Hidden(ui, "panelVsOnline").AddComponent<VsOnlineStageManager>();
         MatchingScene matching = Hidden(ui, "panelMatching").AddComponent<MatchingScene>();
         matching.levelScene = levelScene;
         matching.vsOnlineScene = online;
         matching.oppoWheel = Child(matching.transform, "oppoWheel").AddComponent<Wheel>();
+
+        ShopScene shop = Hidden(ui, "panelShop").AddComponent<ShopScene>();
+        shop.levelScene = levelScene;
+        levelScene.panelVS = vs.gameObject;
+        levelScene.panelShop = shop.gameObject;
+        levelScene.panelVsOnline = online.gameObject;
     }
 }
