@@ -77,7 +77,7 @@ public static class Commands {
     static void Click(string name) {
         foreach (GameObject root in Engine.Roots()) {
             foreach (GameObject go in Engine.Tree(root)) {
-                if ((go.name == name || Engine.PathOf(go).EndsWith("/" + name)) && Tappable(go)) {
+                if ((go.name == name || ("/" + Engine.PathOf(go)).EndsWith("/" + name)) && Tappable(go)) {
                     go.SendMessage("OnClick");
                     Engine.Frame();
                     return;

@@ -7,6 +7,8 @@ public static partial class SceneTable {
         Transform ui = new GameObject("UI Root").transform;
         MenuScene menu = Child(ui, "MenuScene").AddComponent<MenuScene>();
         menu.dialogWarning = Hidden(menu.transform, "dialogWarning");
+        menu.textOnSaleTime = Child(menu.transform, "buttonOnSale/textOnSaleTime").AddComponent<UILabel>();
+        menu.textGiftOnSaleTime = Child(menu.transform, "buttonOnSaleNew/textGiftOnSaleTime").AddComponent<UILabel>();
         menu.arrowTypeChanger = Models(Child(world, "characters"), "player", 2);
 
         OnSaleManager sale = Hidden(ui, "panelOnSale").AddComponent<OnSaleManager>();

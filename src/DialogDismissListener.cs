@@ -23,6 +23,10 @@ public class DialogDismissListener : MonoBehaviour {
             }
             return;
         }
+        if (dismissing) {   // already closing: a repeated close doesn't start it again
+            destroyOnDismiss |= destroy;
+            return;
+        }
         dismissing = true;
         destroyOnDismiss = destroy;
         timeLeft = DISMISS_TIME;

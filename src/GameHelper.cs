@@ -52,6 +52,15 @@ public class GameHelper {
         go.GetComponent<DialogDismissListener>().Dismiss(destroy);
     }
 
+    // Closes a menu dialog and tells the menu, when the menu is there.
+    public static void DismissMenuDialog(GameObject dialog, bool destroy, string dialogName) {
+        DismissDialog(dialog, destroy);
+        MenuScene menu = Singleton<MenuScene>.Instance;
+        if (menu != null) {
+            menu.PanelCallBack(dialogName, "hide");
+        }
+    }
+
     public static void GotoGameScene(GameMode mode) {
         GameVar.gameMode = mode;
         NEXTSCENE = 3;

@@ -203,6 +203,7 @@ public static class GameVar {
     public static void SetOnSaleBuyCount(int count) { PlayerPrefs.SetInt("onsale_buy_count", count); }
     public static long GetGiftOnSaleTimeLeft() { return SecondsLeft("gift_onsale_start", GIFT_ON_SALE_SECONDS); }
     public static int GetGiftToShow() { return PlayerPrefs.GetInt("gift_to_show", 1); }
+    public static void SetGiftToShow(int count) { PlayerPrefs.SetInt("gift_to_show", count); }
 
     // daily bonus: -1 when collected today, else today's index 0..6 in the run of days
     public static int GetBonusCount() {

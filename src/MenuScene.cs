@@ -230,6 +230,9 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
                 case "dialogPurchase":
                     panelPurchase = null;
                     break;
+                case DialogPromote.dialogName:
+                    dialogPromote = null;
+                    break;
             }
         }
     }

@@ -27,6 +27,8 @@ public class Platform {
     public static void HideFullScreenSmall() { Log("hide full screen ad"); }
     public static void ShowUnityAds() { Log("video ad " + UnityAdsType + " not ready"); }
     public static void ShowMoreGames() { Log("more games"); }
+    // Asks the store for an item; the store never answers that it was paid.
+    public static void Purchase(string item) { Log("purchase " + item + ": not paid"); }
     public static void Rating() { Log("rating"); }
     public static void FlurryLogEvent(int id) { Log("event " + id); }
     public static void ShowToast(int id) { Debug.Log("[toast] " + id); }
