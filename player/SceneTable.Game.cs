@@ -47,18 +47,27 @@ public static partial class SceneTable {
         return textures;
     }
 
+    // Sprites of the panels' prefabs, named after their objects, so the screen shows them while they are on.
+    static void Sprites(Transform parent, params string[] paths) {
+        foreach (string path in paths) {
+            Child(parent, path).AddComponent<UISprite>().spriteName = path.Substring(path.LastIndexOf('/') + 1);
+        }
+    }
+
     static void BuildCurrentGame(Transform world, Transform ui) {
         GameController game = Child(ui, "GameController").AddComponent<GameController>();
         Transform panels = game.transform;
         game.playerTransform = Player(world);
         game.targetTransform = Child(world, "target").transform;
         game.targetSetPositionTarget = game.targetTransform.gameObject.AddComponent<TargetSetPosition>();
+        game.playerTransform.GetComponent<PlayerAiming>().target = game.targetSetPositionTarget;
         game.playerAnimation = game.playerTransform.gameObject.AddComponent<PlayerAnimation>();
         game.playerChangeEquipmentMale = Equipment(world, "male");
         game.playerChangeEquipmentFemale = Equipment(world, "female");
         game.bowMaterials = Objects(Child(world, "bows").transform, "bow", Var.bowPrices.Length);
         game.magnifyPrefabs = Objects(Child(world, "magnifies").transform, "magnify", 5);
         game.magnifyGlass = Child(world, "magnifyGlass").AddComponent<MagnifyGlass>();
+        Sprites(world, "magnifyGlass/magnifier");
         game.particleManager = Child(world, "particle").AddComponent<ParticleManager>();
         game.inputManager = Child(world, "inputManager").AddComponent<InputManager>();
         game.dialogProfile = Hidden(panels, "dialogProfile").AddComponent<DialogProfile>();
@@ -70,6 +79,7 @@ public static partial class SceneTable {
         game.panelGamePaused = Hidden(panels, "panelGamePaused").AddComponent<UIWidget>();
         game.panelBuyCoins = Hidden(panels, "panelBuyCoins").AddComponent<UIWidget>();
         game.panelPurchase = Hidden(panels, "panelPurchase").AddComponent<UIWidget>();
+        game.panelPurchase.gameObject.AddComponent<PurchaseManager>();
         game.dialogWarning = Hidden(panels, "dialogWarning").AddComponent<UIWidget>();
         game.warnText = Child(game.dialogWarning.transform, "panel/bar/TextScore").AddComponent<UILabel>();
         game.warnTextTips = Child(game.dialogWarning.transform, "panel/bar/Label").AddComponent<UILabel>();
@@ -83,6 +93,12 @@ public static partial class SceneTable {
         game.buttonBuyArrows[0] = Child(panels, "panelRight/btArrow");
         for (int i = 1; i < 10; i++) {
             game.buttonBuyArrows[i] = Child(game.panelBuyArrow.transform, "btArrow" + i);
+            Sprites(game.buttonBuyArrows[i].transform, "add", "light");
+        }
+        Sprites(panels, "buttonNavigator/add", "buttonNavigator/light", "buttonStabiliser/add", "buttonStabiliser/light",
+            "panelRight/btArrow/add", "panelGameOver/panel/win/spriteLeft/newRecord");
+        for (int i = 0; i < 3; i++) {
+            Sprites(panels, "panelGamePaused/panelNormal/tasks/task" + i + "/check", "panelGameOver/panel/win/tasks/task" + i + "/check");
         }
         game.turnTexture = Textures("turn", 3);
         game.resultTexture = Textures("result", 3);
@@ -94,9 +110,11 @@ public static partial class SceneTable {
         game.playerTransform = Player(world);
         game.targetTransform = Child(world, "target").transform;
         game.targetSetPositionTarget = game.targetTransform.gameObject.AddComponent<TargetSetPosition>();
+        game.playerTransform.GetComponent<PlayerAiming>().target = game.targetSetPositionTarget;
         game.playerAnimation = game.playerTransform.gameObject.AddComponent<PlayerAnimation>();
         game.playerChangeEquipmentMale = Equipment(world, "male");
         game.playerChangeEquipmentFemale = Equipment(world, "female");
+        game.playerChangeEquipmentMale.bows = game.playerChangeEquipmentFemale.bows = Objects(Child(world, "bows").transform, "bow", Var.bowPrices.Length);
         game.particleManager = Child(world, "particle").AddComponent<ParticleManager>();
         game.inputManager = Child(world, "inputManager").AddComponent<InputManager>();
         game.soundManager = SingletonDontDestroy<SoundManager>.Instance;
@@ -114,8 +132,11 @@ public static partial class SceneTable {
         game.panelBuyCoins = Hidden(panels, "panelBuyCoins").AddComponent<UIWidget>();
         game.panelVSTurn = Hidden(panels, "panelVSTurn").AddComponent<UIWidget>();
         game.panelPurchase = Hidden(panels, "panelPurchase").AddComponent<UIWidget>();
+        game.panelPurchase.gameObject.AddComponent<PurchaseManager>();
         game.dialogUnlockVS = Hidden(panels, "dialogUnlockVS").AddComponent<UIWidget>();
         game.panelRate = Hidden(panels, "panelRate");
+        Child(game.panelRate.transform, "bg/Label").AddComponent<UILabel>().text = DialogRate.TEXT;
+        Child(game.dialogUnlockVS.transform, "panel/bar/TextScore").AddComponent<UILabel>().text = "VS is open: play against the computer now?";
         game.dialogWarning = Hidden(panels, "dialogWarning").AddComponent<UIWidget>();
         game.warnText = Child(game.dialogWarning.transform, "panel/bar/TextScore").AddComponent<UILabel>();
         game.textEffectArrowCountTwo = Hidden(panels, "textEffectArrowCountTwo").AddComponent<UILabel>();

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener{
+public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,GameSceneDelegate{
 
 	public float speed=1;//调试数据
 	public Transform targetTransform;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListener
+public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListener, GameSceneDelegate
 {
     private const int STAR_TYPE_9_RING = 0;
     private const int STAR_TYPE_10_RING = 1;
@@ -600,7 +600,6 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
                 textScoreVSContainer.gameObject.SetActiveRecursively(true);
             }
 
-            GameHelper.isTutorialFromHelpButton = false;
             autoMoveBack = true;
         }
         if (GameVar.gameMode == GameMode.Single)

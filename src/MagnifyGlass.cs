@@ -1,8 +1,17 @@
 using UnityEngine;
 
+// The magnifier's view of the target, magDis metres from it, shown round the glass of the bow's magnifier.
 public class MagnifyGlass : MonoBehaviour {
     public float magDis;
+    public UISprite magnifier;
 
-    public void SetCameraVisible(bool visible) { }
-    public void SetMagnifierCenter(GameObject center) { }
+    GameObject center;
+
+    public void SetCameraVisible(bool visible) {
+        magnifier.gameObject.SetActive(visible && center != null && center.activeSelf);
+    }
+
+    public void SetMagnifierCenter(GameObject center) {
+        this.center = center;
+    }
 }

@@ -12,4 +12,5 @@ public class NetManager {
     public void Leave(int reason) { }
     public void Rematch() { }
     public void Accept(bool accept) { }
+    public void ReportScore(int score) { }
 }
