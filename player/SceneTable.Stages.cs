@@ -14,6 +14,8 @@ public static partial class SceneTable {
         MatchingScene matching = Hidden(ui, "panelMatching").AddComponent<MatchingScene>();
         matching.levelScene = levelScene;
         matching.vsOnlineScene = online;
+        online.matchingScene = matching;
+        online.gameObject.SetActive(GameHelper.menuButtonClickId == 7);    // as LevelScene shows it for 7
         matching.oppoWheel = Child(matching.transform, "oppoWheel").AddComponent<Wheel>();
     }
 }

@@ -8,6 +8,8 @@ public class Platform {
     // Whether the device has network access (the player's `set Platform.networkAccess false` cuts it).
     public static bool networkAccess = true;
     public static int UnityAdsType;
+    // Where the text of the chat dialog goes back to the game (the device's dialog answers with the text to send).
+    public static System.Action<string> onTextMessage;
 
     public static Platform Instance() { return instance; }
     static void Log(string what) { Debug.Log("[platform] " + what); }
@@ -31,5 +33,8 @@ public class Platform {
     public static void FlurryLogEvent(int id) { Log("event " + id); }
     public static void ShowToast(int id) { Debug.Log("[toast] " + id); }
     public static void ShowOriginalDialog(int id) { Log("dialog " + id); }
-    public void TextMessage(string text) { Log("text message " + text); }
+    public void TextMessage(string text) {
+        Log("text message " + text);
+        if (onTextMessage != null) onTextMessage(text);
+    }
 }

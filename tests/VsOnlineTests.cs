@@ -1,0 +1,226 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// VS online against the stand-in server on a free loopback port. Until the game scene's shooting lands, a shot landing is
+// the test's own call, made the way PlayerAiming makes it (AddScore, then NetManager.ReportScore).
+public class VsOnlineTests : IDisposable {
+    readonly VsServer server = new VsServer(0, 7);
+
+    public void Dispose() {
+        server.Dispose();
+    }
+
+    GameRun Lobby(string setup = "") {
+        return new GameRun("set NetConnect.port " + server.Port, setup).Do("wait 2", "click buttonVS", "wait 3");
+    }
+
+    // Matched in the contest; the game scene has just opened.
+    GameRun Game(string contest = "contest1") {
+        GameRun run = Lobby().Do("click " + contest);
+        for (int i = 0; i < 20 && Application.loadedLevel != 3; i++) {
+            run.Do("wait 0.5");
+        }
+        return run;
+    }
+
+    static GameController Controller() {
+        return GameHelper.getInstance().GetGameController();
+    }
+
+    // The round's shot lands: mine scores myScore, the opponent's by the rings rule where the server put it.
+    static int Land(GameRun run, int myScore) {
+        int score = myScore;
+        if (!GameVar.isMyTurn) {
+            Match shot = new Regex(@"< shot (\S+) (\S+)").Match(run.Text, run.Text.LastIndexOf("< round "));
+            double x = double.Parse(shot.Groups[1].Value, CultureInfo.InvariantCulture);
+            double y = double.Parse(shot.Groups[2].Value, CultureInfo.InvariantCulture);
+            double r = Math.Sqrt(x * x + y * y);
+            score = r < 0.6 ? 10 - (int)Math.Floor(r / 0.06) : 0;
+        }
+        Controller().AddScore(score);
+        NetManager.Instance().ReportScore(score);
+        return score;
+    }
+
+    // The rest of a game: each round's turn panel and aim, then its shot; then the game over panel.
+    static void Play(GameRun run, int myScore) {
+        for (run.Do("wait 5"); GameVar.gameResult == -1; run.Do("wait 5")) {
+            Land(run, myScore);
+        }
+    }
+
+    // For what comes without an awaited answer (a dropped connection): runs the game until the log shows it.
+    static void WaitFor(GameRun run, string text) {
+        for (int i = 0; i < 200 && !run.Text.Contains(text); i++) {
+            Thread.Sleep(25);
+            run.Do("wait 0.1");
+        }
+        Assert.Contains(text, run.Text);
+    }
+
+    [Fact]
+    public void MenuVsShowsTheConnectingWarningThenTheLobbyAndLaterGoesStraightThere() {
+        int port = server.Port;
+        server.Dispose();
+        GameRun run = new GameRun("set NetConnect.port " + port).Do("wait 2", "click buttonVS", "wait 1");
+        Assert.Contains("dialogWarning/panel/bar/TextScore: connecting to the server, please wait...", run.Screen());
+        using (new VsServer(port)) {
+            run.Do("wait 3");
+            string lobby = run.Screen();
+            Assert.Contains("panelVsOnline/contest1/fee: *100", lobby);
+            Assert.Contains("panelVsOnline/contest5/prize: *10000", lobby);
+            Assert.False(string.IsNullOrEmpty(ItemManager.Instance().GetUniqueId()));
+
+            run.Do("click buttonBack", "wait 0.5", "click buttonVS", "wait 1");
+            Assert.Equal(2, Application.loadedLevel);
+            Assert.Single(Regex.Matches(run.Text, "> login"));
+        }
+    }
+
+    [Fact]
+    public void LobbyNeedsTheFeeThenMatchesAnOpponentAndOpensTheGameWithTheFeeTaken() {
+        GameRun run = Lobby().Do("click contest3");
+        Assert.NotNull(GameObject.Find("PanelPurchase(Clone)"));
+
+        run.Do("click contest1", "wait 0.5");
+        Assert.Contains("panelMatching/oppoWheel/head: head", run.Screen());
+        run.Do("wait 2.5");
+        string screen = run.Screen();
+        string name = ItemManager.Instance().GetName(1);
+        Assert.Contains("playerOppo/playerName: " + name, screen);
+        Assert.Contains("playerOppo/playerLevel: Lv." + ItemManager.Instance().GetLevel(1), screen);
+        Assert.Contains("playerOppo/playerHead/head: head" + ItemManager.Instance().GetIconIndex(1), screen);
+        Assert.Contains("rewardObject/count: *200", screen);
+        Assert.Contains("rewardObject/coin0: coin", screen);
+
+        run.Do("wait 3");
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(GameMode.VsOnline, GameVar.gameMode);
+        Assert.Equal(200, GameVar.GetUserCoins());
+    }
+
+    [Fact]
+    public void MatchingWithoutAnOpponentTimesOutBackToTheLobby() {
+        GameRun run = Lobby("set VsServer.computerPlays false").Do("click contest1", "wait 57");
+        Assert.Contains("panelMatching", run.Screen());
+        run.Do("wait 2");
+        Assert.Contains("[toast] 104", run.Text);
+        Assert.Contains("[net] > cancel", run.Text);
+        Assert.Contains("button UI Root/panelVsOnline/contest1", run.Screen());
+        Assert.Equal(300, GameVar.GetUserCoins());
+    }
+
+    [Fact]
+    public void OnlineGamePlaysTurnsScoresBothShotsAndShowsTheCountdownProfilesAndChat() {
+        GameRun run = Game();
+        Assert.Contains("panelVSTurnOnline/Label: 1", run.Screen());
+        Assert.True(GameVar.isMyTurn);
+        run.Do("wait 16");
+        Assert.Contains("textTips: Hurry Up!!!", run.Screen());
+
+        Land(run, 9);
+        run.Do("wait 5");
+        Assert.Contains("[net] > score 9", run.Text);
+        Assert.False(GameVar.isMyTurn);
+        Assert.Equal(1, GameVar.roundIndex);
+        Assert.Contains("suggestArrowText: Try better arrows.", run.Screen());
+        int oppoScore = Land(run, 0);
+        run.Do("wait 3");
+        string screen = run.Screen();
+        Assert.Contains("panelScoreBoard/player0/arrow0: 9", screen);
+        Assert.Contains("panelScoreBoard/player1/total: " + oppoScore + "\n", screen);
+
+        run.Do("click buttonPlayerOppo", "wait 0.5");
+        Assert.Contains("dialogProfile/name: " + ItemManager.Instance().GetName(1), run.Screen());
+        run.Do("click dialogProfile/btClose", "wait 0.5");
+        Assert.DoesNotContain("dialogProfile", run.Screen());
+
+        run.Do("click buttonChat", "wait 0.5");
+        Assert.Contains("[net] < chat hello~", run.Text);
+        Assert.Equal("hello~", ItemManager.Instance().TakeChat(0));
+        Assert.Equal("hello~", ItemManager.Instance().TakeChat(1));
+    }
+
+    [Fact]
+    public void AWonGameShowsResultRewardAndCardAndTheComputersRematchStartsTheNext() {
+        GameRun run = Game();
+        Play(run, 10);
+        Assert.Equal(1, GameVar.gameResult);
+        Assert.Contains("[sound] SOUND_WIN", run.Text);
+        string screen = run.Screen();
+        Assert.Contains("effectCoin: +200*", screen);
+        Assert.Contains("effectExpr: +30XP", screen);
+        Assert.Contains("panelVSOnlineGameOver/oppo/name: " + ItemManager.Instance().GetName(1), screen);
+        Assert.Contains("rewardBg/count: *200", screen);
+        Assert.Contains("button UI Root/GameController/panelVSOnlineGameOver/btRematch", screen);
+        Assert.Equal(400, GameVar.GetUserCoins());
+
+        run.Do("wait 1");
+        Assert.Contains("asks for a rematch. Will you accept it?", run.Screen());
+        run.Do("click panelVSOnlineRematch/panel/BtOK", "wait 1");
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(-1, GameVar.gameResult);
+        Assert.Equal(300, GameVar.GetUserCoins());
+        Assert.False(GameVar.isMyTurn);
+
+        // the second won game's request refused: the computer leaves, no rematch
+        Play(run, 10);
+        run.Do("wait 1", "click panelVSOnlineRematch/panel/BtClose", "wait 1");
+        Assert.Contains("[net] < left", run.Text);
+        Assert.True(ItemManager.is_oppo_left);
+        Assert.DoesNotContain("button UI Root/GameController/panelVSOnlineGameOver/btRematch", run.Screen());
+    }
+
+    [Fact]
+    public void ALostGameShowsTheDisabledFreeVideoRematchNeedsTheFeeAndBackGoesToTheLobby() {
+        GameRun run = Game("contest2");
+        Assert.Equal(0, GameVar.GetUserCoins());
+        Play(run, 0);
+        Assert.Equal(2, GameVar.gameResult);
+        Assert.Contains("[sound] SOUND_LOSE", run.Text);
+        UIButton freeVideo = Controller().panelVSOnlineGameOver.Find("btFreeVideo").GetComponent<UIButton>();
+        Assert.True(freeVideo.gameObject.activeSelf);
+        Assert.False(freeVideo.isEnabled);
+        Assert.DoesNotContain("effectCoin", run.Screen());
+
+        run.Do("click btRematch");
+        Assert.True(Controller().panelPurchase.gameObject.activeSelf);
+        Assert.DoesNotContain("> rematch", run.Text);
+        run.Do("click panelVSOnlineGameOver/btBack", "wait 1");
+        Assert.Contains("[net] > leave 2", run.Text);
+        Assert.Contains("button UI Root/panelVsOnline/contest1", run.Screen());
+    }
+
+    [Fact]
+    public void BackKeyMidGameAsksToLeaveAndOkLosesAndReturnsToTheLobby() {
+        GameRun run = Game();
+        Controller().HandleKeyUpEvent(KeyCode.Escape);  // as the game scene's InputManager passes the back key on
+        string screen = run.Screen();
+        Assert.Contains("dialogWarning/panel/bar/TextScore: Do you want to leave this game?", screen);
+        Assert.Contains("Opponent will Win", screen);
+        run.Do("click dialogWarning/panel/BtOK", "wait 1");
+        Assert.Contains("[net] > leave 1", run.Text);
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Contains("button UI Root/panelVsOnline/contest1", run.Screen());
+    }
+
+    [Fact]
+    public void ALostConnectionShowsTheWarningThenLogsInAgainAndTheGameGoesOn() {
+        GameRun run = Game();
+        string id = ItemManager.Instance().GetUniqueId();
+        server.DropClients();
+        WaitFor(run, "[net] connection lost");
+        WaitFor(run, "[net] < login " + id);
+        run.Do("wait 1");
+        Assert.Equal("Connection lost, reconnecting...", Controller().warnText.text);
+        Assert.False(Controller().dialogWarning.gameObject.activeSelf);
+
+        Land(run, 8);
+        run.Do("wait 5");
+        Assert.Equal(1, GameVar.roundIndex);
+    }
+}
