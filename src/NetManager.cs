@@ -198,7 +198,8 @@ public class NetManager {
             waited += Time.deltaTime;
             if (waited >= AIM_TIME) {
                 shotPending = false;
-                game.playerTransform.GetComponent<PlayerAiming>().SetVsTarget(GameVar.roundIndex < 2, shot);
+                // the archer stands ready since the round began: the opponent's arrow goes at once
+                game.playerTransform.GetComponent<PlayerAiming>().SetVsTarget(true, shot);
             }
         }
         if (askPending && game.panelVSOnlineGameOver.gameObject.active) {

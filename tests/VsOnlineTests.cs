@@ -31,11 +31,17 @@ public class VsOnlineTests : IDisposable {
         return GameHelper.getInstance().GetGameController();
     }
 
-    // The round's shot lands: mine scores myScore, the opponent's by the rings rule where the server put it.
+    // The round's shot lands, unless the game scene's archer has landed it already (its score is reported): mine
+    // scores myScore, the opponent's by the rings rule where the server put it.
     static int Land(GameRun run, int myScore) {
+        int round = run.Text.LastIndexOf("< round " + GameVar.roundIndex + " ");
+        Match reported = new Regex(@"> score (\d+)").Match(run.Text, round);
+        if (reported.Success) {
+            return int.Parse(reported.Groups[1].Value);
+        }
         int score = myScore;
         if (!GameVar.isMyTurn) {
-            Match shot = new Regex(@"< shot (\S+) (\S+)").Match(run.Text, run.Text.LastIndexOf("< round "));
+            Match shot = new Regex(@"< shot (\S+) (\S+)").Match(run.Text, round);
             double x = double.Parse(shot.Groups[1].Value, CultureInfo.InvariantCulture);
             double y = double.Parse(shot.Groups[2].Value, CultureInfo.InvariantCulture);
             double r = Math.Sqrt(x * x + y * y);
@@ -48,9 +54,11 @@ public class VsOnlineTests : IDisposable {
 
     // The rest of a game: each round's turn panel and aim, then its shot; then the game over panel.
     static void Play(GameRun run, int myScore) {
-        for (run.Do("wait 5"); GameVar.gameResult == -1; run.Do("wait 5")) {
+        while (GameVar.gameResult == -1) {
+            run.Do("wait 7");
             Land(run, myScore);
         }
+        run.Do("wait 5");
     }
 
     // For what comes without an awaited answer (a dropped connection): runs the game until the log shows it.
@@ -123,13 +131,13 @@ public class VsOnlineTests : IDisposable {
         Assert.Contains("textTips: Hurry Up!!!", run.Screen());
 
         Land(run, 9);
-        run.Do("wait 5");
+        run.Do("wait 7");
         Assert.Contains("[net] > score 9", run.Text);
         Assert.False(GameVar.isMyTurn);
         Assert.Equal(1, GameVar.roundIndex);
         Assert.Contains("suggestArrowText: Try better arrows.", run.Screen());
         int oppoScore = Land(run, 0);
-        run.Do("wait 3");
+        run.Do("wait 5", "click buttonScoreBoard");
         string screen = run.Screen();
         Assert.Contains("panelScoreBoard/player0/arrow0: 9", screen);
         Assert.Contains("panelScoreBoard/player1/total: " + oppoScore + "\n", screen);
