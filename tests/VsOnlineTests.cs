@@ -5,8 +5,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// VS online against the stand-in server on a free loopback port. Until the game scene's shooting lands, a shot landing is
-// the test's own call, made the way PlayerAiming makes it (AddScore, then NetManager.ReportScore).
+// VS online against the stand-in server on a free loopback port. A shot the game scene's archer does not land itself is
+// landed by the test's own call, the way PlayerAiming lands one (AddScore, then NetManager.ReportScore).
 public class VsOnlineTests : IDisposable {
     readonly VsServer server = new VsServer(0, 7);
 
