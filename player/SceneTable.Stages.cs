@@ -16,6 +16,7 @@ public static partial class SceneTable {
         MatchingScene matching = Hidden(ui, "panelMatching").AddComponent<MatchingScene>();
         matching.levelScene = levelScene;
         matching.vsOnlineScene = online;
+        online.matchingScene = matching;
         matching.oppoWheel = Child(matching.transform, "oppoWheel").AddComponent<Wheel>();
 
         ShopScene shop = Hidden(ui, "panelShop").AddComponent<ShopScene>();

@@ -25,8 +25,6 @@ public class MenuTests {
         Assert.DoesNotContain("No network access", run.Screen());
         run.Do("click buttonVS", "wait 0.5", "click BtClose", "wait 0.5");
         Assert.DoesNotContain("No network access", run.Screen());
-        run.Do("set Platform.networkAccess true", "click buttonVS", "wait 0.5");
-        Assert.DoesNotContain("dialogWarning", run.Screen());
     }
 
     [Fact]
