@@ -17,6 +17,7 @@ public class PlayerAiming : MonoBehaviour {
     const float FLIGHT_TIME = 0.6f;
     const float AIM_TIME = 0.5f;                // the computer's aim
     const float MOVE_BACK_TIME = 1f;            // the camera's way back, see MoveBack
+    const float CHAT_TIME = 3f;
 
     public TargetSetPosition target;
 
@@ -32,6 +33,7 @@ public class PlayerAiming : MonoBehaviour {
     bool vsShot;                                // the computer's or the opponent's arrow, to the centre + vsOffset
     Vector2 vsOffset;
     readonly List<GameObject> arrows = new List<GameObject>();
+    readonly float[] chatTime = new float[2];
 
     // The score of a shot r target units from the centre.
     public static int Rings(float r) {
@@ -104,6 +106,10 @@ public class PlayerAiming : MonoBehaviour {
 
     void Update() {
         stateTime += Time.deltaTime;
+        if (GameVar.gameMode == GameMode.VsOnline) {
+            CheckChat0();
+            CheckChat1();
+        }
         if (vsShot && Settled()) {
             if (state == GameState.StartTouching) {
                 To(GameState.Touching);
@@ -194,6 +200,18 @@ public class PlayerAiming : MonoBehaviour {
         state = GameState.Idle;
     }
 
-    public void CheckChat0() { }
-    public void CheckChat1() { }
+    // A VS online player's chat message shows in that player's bubble (chat0 mine, chat1 the opponent's) for a while.
+    public void CheckChat0() { CheckChat(0); }
+    public void CheckChat1() { CheckChat(1); }
+
+    void CheckChat(int player) {
+        string text = ItemManager.Instance().TakeChat(player);
+        UILabel bubble = transform.Find("chat" + player).GetComponent<UILabel>();
+        if (text != null) {
+            bubble.text = text;
+            chatTime[player] = CHAT_TIME;
+        }
+        chatTime[player] -= Time.deltaTime;
+        bubble.gameObject.SetActive(chatTime[player] > 0);
+    }
 }

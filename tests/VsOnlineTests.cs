@@ -5,8 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// VS online against the stand-in server on a free loopback port. A shot the game scene's archer does not land itself is
-// landed by the test's own call, the way PlayerAiming lands one (AddScore, then NetManager.ReportScore).
+// VS online against the stand-in server on a free loopback port.
 public class VsOnlineTests : IDisposable {
     readonly VsServer server = new VsServer(0, 7);
 
@@ -31,25 +30,19 @@ public class VsOnlineTests : IDisposable {
         return GameHelper.getInstance().GetGameController();
     }
 
-    // The round's shot lands, unless the game scene's archer has landed it already (its score is reported): mine
-    // scores myScore, the opponent's by the rings rule where the server put it.
+    // The round's shot: mine aimed (a tap beside the centre) to score myScore; the opponent's lands where the server
+    // put it. Returns the score the game reported.
     static int Land(GameRun run, int myScore) {
-        int round = run.Text.LastIndexOf("< round " + GameVar.roundIndex + " ");
-        Match reported = new Regex(@"> score (\d+)").Match(run.Text, round);
-        if (reported.Success) {
-            return int.Parse(reported.Groups[1].Value);
+        int reports = Regex.Matches(run.Text, "> score").Count;
+        if (GameVar.isMyTurn) {
+            run.Do("press " + (655 + 30 * (10 - myScore)) + " 360", "release");
         }
-        int score = myScore;
-        if (!GameVar.isMyTurn) {
-            Match shot = new Regex(@"< shot (\S+) (\S+)").Match(run.Text, round);
-            double x = double.Parse(shot.Groups[1].Value, CultureInfo.InvariantCulture);
-            double y = double.Parse(shot.Groups[2].Value, CultureInfo.InvariantCulture);
-            double r = Math.Sqrt(x * x + y * y);
-            score = r < 0.6 ? 10 - (int)Math.Floor(r / 0.06) : 0;
+        MatchCollection reported = Regex.Matches(run.Text, @"> score (\d+)");
+        for (int i = 0; i < 20 && reported.Count == reports; i++) {
+            run.Do("wait 0.5");
+            reported = Regex.Matches(run.Text, @"> score (\d+)");
         }
-        Controller().AddScore(score);
-        NetManager.Instance().ReportScore(score);
-        return score;
+        return int.Parse(reported[reported.Count - 1].Groups[1].Value);
     }
 
     // The rest of a game: each round's turn panel and aim, then its shot; then the game over panel.
@@ -130,14 +123,13 @@ public class VsOnlineTests : IDisposable {
         run.Do("wait 16");
         Assert.Contains("textTips: Hurry Up!!!", run.Screen());
 
-        Land(run, 9);
-        run.Do("wait 7");
-        Assert.Contains("[net] > score 9", run.Text);
+        Assert.Equal(9, Land(run, 9));
+        run.Do("wait 3");
         Assert.False(GameVar.isMyTurn);
         Assert.Equal(1, GameVar.roundIndex);
         Assert.Contains("suggestArrowText: Try better arrows.", run.Screen());
         int oppoScore = Land(run, 0);
-        run.Do("wait 5", "click buttonScoreBoard");
+        run.Do("wait 2", "click buttonScoreBoard");
         string screen = run.Screen();
         Assert.Contains("panelScoreBoard/player0/arrow0: 9", screen);
         Assert.Contains("panelScoreBoard/player1/total: " + oppoScore + "\n", screen);
@@ -148,9 +140,9 @@ public class VsOnlineTests : IDisposable {
         Assert.DoesNotContain("dialogProfile", run.Screen());
 
         run.Do("click buttonChat", "wait 0.5");
-        Assert.Contains("[net] < chat hello~", run.Text);
-        Assert.Equal("hello~", ItemManager.Instance().TakeChat(0));
-        Assert.Equal("hello~", ItemManager.Instance().TakeChat(1));
+        screen = run.Screen();
+        Assert.Contains("player/chat0: hello~", screen);
+        Assert.Contains("player/chat1: hello~", screen);
     }
 
     [Fact]
@@ -206,7 +198,7 @@ public class VsOnlineTests : IDisposable {
     [Fact]
     public void BackKeyMidGameAsksToLeaveAndOkLosesAndReturnsToTheLobby() {
         GameRun run = Game();
-        Controller().HandleKeyUpEvent(KeyCode.Escape);  // as the game scene's InputManager passes the back key on
+        run.Do("key Escape");
         string screen = run.Screen();
         Assert.Contains("dialogWarning/panel/bar/TextScore: Do you want to leave this game?", screen);
         Assert.Contains("Opponent will Win", screen);
@@ -227,8 +219,9 @@ public class VsOnlineTests : IDisposable {
         Assert.Equal("Connection lost, reconnecting...", Controller().warnText.text);
         Assert.False(Controller().dialogWarning.gameObject.activeSelf);
 
+        run.Do("wait 3");
         Land(run, 8);
-        run.Do("wait 5");
+        run.Do("wait 2");
         Assert.Equal(1, GameVar.roundIndex);
     }
 }
