@@ -100,6 +100,12 @@ public static partial class SceneTable {
         for (int i = 0; i < 3; i++) {
             Sprites(panels, "panelGamePaused/panelNormal/tasks/task" + i + "/check", "panelGameOver/panel/win/tasks/task" + i + "/check");
         }
+        // the VS online heads and chat sit on the VS online bar, the opponent's head on its game over panel
+        Transform barVs = Child(panels, "uiUpperVSOnline").transform;
+        game.buttonPlayerMine = Child(barVs, "buttonPlayerMine");
+        game.buttonPlayerOppo = Child(barVs, "buttonPlayerOppo");
+        game.buttonChat = Child(barVs, "buttonChat");
+        game.buttonPlayerOppoGameOver = Child(game.panelVSOnlineGameOver, "oppo/player");
         game.turnTexture = Textures("turn", 3);
         game.resultTexture = Textures("result", 3);
     }
