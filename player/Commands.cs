@@ -34,7 +34,6 @@ public static class Commands {
                 break;
             case "key":
                 KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
-                Input.PressKey(key);
                 Engine.Frame();
                 Input.ReleaseKey(key);
                 Engine.Frame();

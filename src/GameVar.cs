@@ -241,7 +241,6 @@ public static class GameVar {
     public static bool IsTutorialShowed() { return GetBool("tutorial_showed", false); }
     public static void SetTutorialShowed() { SetBool("tutorial_showed", true); }
     public static bool IsTodayFreeVideoCollected() { return PlayerPrefs.GetInt("free_video_day", -1) == Today(); }
-    public static void SetTodayFreeVideoCollected() { PlayerPrefs.SetInt("free_video_day", Today()); }
 
     // reward levels: the day (as GameController counts days) the level was last rewarded
     public static int GetRewardLevelTime(int levelIndex) {

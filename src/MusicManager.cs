@@ -13,8 +13,4 @@ public class MusicManager : SingletonDontDestroy<MusicManager> {
             Debug.Log("[music] " + (on ? "on" : "off"));
         }
     }
-
-    public bool IsMusicOn() {
-        return playing;
-    }
 }

@@ -47,7 +47,7 @@ public class MenuTests {
         string screen = run.Screen();
         Assert.Contains("buttonSound: btsoundx", screen);
         Assert.Contains("buttonMusic: btmusicx", screen);
-        Assert.False(MusicManager.GetInstance().IsMusicOn());
+        Assert.DoesNotContain("[music] on", run.Text.Substring(run.Text.IndexOf("[music] off")));
     }
 
     [Fact]

@@ -68,7 +68,6 @@ public abstract class UITweener : MonoBehaviour {
         factor = direction > 0 ? 0 : 1;
         OnUpdate(factor);
     }
-    public void Sample(float f) { factor = Mathf.Clamp01(f); OnUpdate(factor); }
     public void AddOnFinished(EventDelegate d) { onFinished.Add(d); }
     public void AddOnFinished(EventDelegate.Callback c) { onFinished.Add(new EventDelegate(c)); }
     public void SetOnFinished(EventDelegate d) { EventDelegate.Set(onFinished, d); }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine {
     public static class Engine {
-        class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
+        class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -269,8 +269,8 @@ namespace UnityEngine {
         }
 
         // ---- Invoke -----------------------------------------------------------------------------------------------
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) {
-            invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay, rate = rate });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay) {
+            invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method) {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
@@ -282,7 +282,7 @@ namespace UnityEngine {
             foreach (Invocation i in invokes.ToArray()) {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
                 if (i.due > Time.time + 1e-4f || !invokes.Contains(i)) continue;
-                if (i.rate >= 0) i.due += Math.Max(i.rate, 1e-3f); else invokes.Remove(i);
+                invokes.Remove(i);
                 Call(i.owner, i.method);
             }
         }
@@ -295,9 +295,6 @@ namespace UnityEngine {
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner) {
-            foreach (Coroutine co in coroutines) if (co.owner == owner) co.done = true;
         }
         static void Step(Coroutine co) {
             co.lastStep = Time.frameCount;

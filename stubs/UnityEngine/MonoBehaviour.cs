@@ -3,16 +3,12 @@ using System.Collections;
 
 namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
-        public void Invoke(string method, float delay) { Engine.AddInvoke(this, method, delay, -1); }
-        public void InvokeRepeating(string method, float delay, float rate) { Engine.AddInvoke(this, method, delay, rate); }
+        public void Invoke(string method, float delay) { Engine.AddInvoke(this, method, delay); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
         public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.Call(this, method)); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -34,7 +34,6 @@ namespace UnityEngine {
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static void Destroy(Object o) { Engine.Destroy(o); }
         public static void Destroy(Object o, float delay) { Engine.Destroy(o); }
-        public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o) {
             GameObject go = o as GameObject ?? (o as Component).gameObject;
             go.transform.root.gameObject.keepOnLoad = true;

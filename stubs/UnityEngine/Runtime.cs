@@ -25,27 +25,20 @@ namespace UnityEngine {
 
     public enum KeyCode { None, Backspace, Escape, Return, Space, Menu, X, A, B, C }
 
-    // Keys and one touch (mouse button 0), set by the player's commands; "down" and "up" last one frame.
+    // Keys and one touch (mouse button 0), set by the player's commands; a key's release lasts one frame.
     public static class Input {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static bool mouseHeld, mouseDown, mouseUp;
+        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        static bool mouseHeld;
         public static Vector3 mousePosition;
-        public static bool GetKey(KeyCode k) { return held.Contains(k); }
-        public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
         public static bool GetMouseButton(int b) { return b == 0 && mouseHeld; }
-        public static bool GetMouseButtonDown(int b) { return b == 0 && mouseDown; }
-        public static bool GetMouseButtonUp(int b) { return b == 0 && mouseUp; }
-        public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); }
-        public static void ReleaseKey(KeyCode k) { held.Remove(k); up.Add(k); }
+        public static void ReleaseKey(KeyCode k) { up.Add(k); }
         public static void Touch(bool pressed, Vector3 position) {
             mousePosition = position;
-            if (pressed && !mouseHeld) mouseDown = true;
-            if (!pressed && mouseHeld) mouseUp = true;
             mouseHeld = pressed;
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown = mouseUp = false; }
-        internal static void Clear() { held.Clear(); EndFrame(); mouseHeld = false; mousePosition = Vector3.zero; }
+        internal static void EndFrame() { up.Clear(); }
+        internal static void Clear() { up.Clear(); mouseHeld = false; mousePosition = Vector3.zero; }
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor }
@@ -57,7 +50,6 @@ namespace UnityEngine {
         public static void LoadLevel(int index) { Engine.LoadLevel(index); }
         public static AsyncOperation LoadLevelAsync(int index) { Engine.LoadLevel(index); return new AsyncOperation(); }
         public static void Quit() { Engine.Quit(); }
-        public static void OpenURL(string url) { Debug.Log("[app] open " + url); }
     }
 
     public static class Screen {
@@ -66,8 +58,6 @@ namespace UnityEngine {
 
     public static class Debug {
         public static void Log(object message) { Engine.Output("" + message); }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
     }
 
     // Kept in memory for the run.
@@ -75,15 +65,11 @@ namespace UnityEngine {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static T Get<T>(string key, T def) { object v; return values.TryGetValue(key, out v) && v is T ? (T)v : def; }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public class Texture : Object {

@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine.Transform: the hierarchy and positions (no rotation or scale maths); Find creates missing children, as a scene holds every child its scripts look up.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
@@ -13,8 +12,6 @@ namespace UnityEngine {
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 position {
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
@@ -52,6 +49,5 @@ namespace UnityEngine {
             return t;
         }
         public Transform FindChild(string path) { return Find(path); }
-        public bool IsChildOf(Transform p) { return this == p || (parentTransform != null && parentTransform.IsChildOf(p)); }
     }
 }
