@@ -46,13 +46,12 @@ public static class GameVar {
         PlayerPrefs.SetInt(key, value ? 1 : 0);
     }
 
-    // coins
     public static int GetUserCoins() {
         return PlayerPrefs.GetInt("coins", START_COINS);
     }
 
     public static void SaveCoins(int delta) {
-        PlayerPrefs.SetInt("coins", Math.Max(0, GetUserCoins() + delta));
+        PlayerPrefs.SetInt("coins", GetUserCoins() + delta);
     }
 
     // settings
@@ -170,9 +169,6 @@ public static class GameVar {
     }
 
     public static void SetVSStatus(int difficulty) {
-        if (difficulty < 0 || difficulty > 4) {
-            return;
-        }
         SetBool("vs_status_" + difficulty, true);
     }
 

@@ -19,79 +19,42 @@ public static class LevelLoader {
         if (levels != null) {
             return;
         }
-        TextAsset asset = Resources.Load("levels") as TextAsset;
-        if (asset == null) {
-            throw new Exception("LevelLoader: Resources/levels not found");
-        }
-        DataLevel[,] stages = new DataLevel[MAP_COUNT, STAGE_COUNT];
-        DataLevel[] challenges = new DataLevel[DIFFICULTY_COUNT];
-        float[,] vsMin = new float[DIFFICULTY_COUNT, 5];
-        float[,] vsMax = new float[DIFFICULTY_COUNT, 5];
-        bool[,] vsSeen = new bool[2, DIFFICULTY_COUNT];
-
-        string[] lines = asset.text.Split('\n');
-        for (int n = 0; n < lines.Length; n++) {
-            string line = lines[n].Trim();
-            if (line.Length == 0 || line.StartsWith("#")) {
+        levels = new DataLevel[MAP_COUNT, STAGE_COUNT];
+        challengeLevels = new DataLevel[DIFFICULTY_COUNT];
+        VsMin = new float[DIFFICULTY_COUNT, 5];
+        VsMax = new float[DIFFICULTY_COUNT, 5];
+        foreach (string line in ((TextAsset)Resources.Load("levels")).text.Split('\n')) {
+            string[] t = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (t.Length == 0 || t[0].StartsWith("#")) {
                 continue;
             }
-            string[] t = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            try {
-                if (t[0] == "vs") {
-                    challenges[ParseIndex(t[1], DIFFICULTY_COUNT)] = ParseLevel(t);
-                } else if (t[0] == "vsmin" || t[0] == "vsmax") {
-                    int d = ParseIndex(t[1], DIFFICULTY_COUNT);
-                    if (t.Length != 7) {
-                        throw new FormatException("expected 5 scores");
-                    }
-                    float[,] table = t[0] == "vsmin" ? vsMin : vsMax;
-                    for (int i = 0; i < 5; i++) {
-                        table[d, i] = ParseFloat(t[2 + i]);
-                    }
-                    vsSeen[t[0] == "vsmin" ? 0 : 1, d] = true;
-                } else {
-                    stages[ParseIndex(t[0], MAP_COUNT), ParseIndex(t[1], STAGE_COUNT)] = ParseLevel(t);
+            if (t[0] == "vs") {
+                challengeLevels[ParseInt(t[1])] = ParseLevel(t);
+            } else if (t[0] == "vsmin" || t[0] == "vsmax") {
+                float[,] table = t[0] == "vsmin" ? VsMin : VsMax;
+                for (int i = 0; i < 5; i++) {
+                    table[ParseInt(t[1]), i] = ParseFloat(t[2 + i]);
                 }
-            } catch (Exception e) {
-                throw new Exception("LevelLoader: levels line " + (n + 1) + ": " + e.Message, e);
+            } else {
+                levels[ParseInt(t[0]), ParseInt(t[1])] = ParseLevel(t);
             }
         }
-
-        for (int b = 0; b < MAP_COUNT; b++) {
-            for (int s = 0; s < STAGE_COUNT; s++) {
-                if (stages[b, s] == null) {
-                    throw new Exception("LevelLoader: missing stage " + b + " " + s);
-                }
-            }
-        }
-        for (int d = 0; d < DIFFICULTY_COUNT; d++) {
-            if (challenges[d] == null || !vsSeen[0, d] || !vsSeen[1, d]) {
-                throw new Exception("LevelLoader: missing vs data for difficulty " + d);
-            }
-        }
-        challengeLevels = challenges;
-        VsMin = vsMin;
-        VsMax = vsMax;
-        levels = stages;
     }
 
-    // big: map 0..4, small: stage 0..29 (clamped)
+    // big: map 0..4, small: stage 0..29
     public static DataLevel getLevel(int big, int small) {
         LoadLevels();
-        return levels[Mathf.Clamp(big, 0, MAP_COUNT - 1), Mathf.Clamp(small, 0, STAGE_COUNT - 1)];
+        return levels[big, small];
     }
 
-    // difficulty 0..4: Very Easy, Easy, Medium, Hard, Very Hard (clamped)
+    // difficulty 0..4: Very Easy, Easy, Medium, Hard, Very Hard
     public static DataLevel GetChallengeLevel(int difficulty) {
         LoadLevels();
-        return challengeLevels[Mathf.Clamp(difficulty, 0, DIFFICULTY_COUNT - 1)];
+        return challengeLevels[difficulty];
     }
 
     // t[0], t[1]: map and stage (or "vs" and difficulty), then DataLevel's columns
     private static DataLevel ParseLevel(string[] t) {
-        if (t.Length != 17) {
-            throw new FormatException("expected 17 columns, found " + t.Length);
-        }
         DataLevel level = new DataLevel();
         level.mapType = ParseInt(t[2]);
         level.distance = ParseFloat(t[3]);
@@ -109,14 +72,6 @@ public static class LevelLoader {
         level.airSpeedMax = ParseFloat(t[15]);
         level.balloonCount = ParseInt(t[16]);
         return level;
-    }
-
-    private static int ParseIndex(string s, int count) {
-        int i = ParseInt(s);
-        if (i < 0 || i >= count) {
-            throw new FormatException("index " + s + " out of range 0.." + (count - 1));
-        }
-        return i;
     }
 
     private static int ParseInt(string s) {

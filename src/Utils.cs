@@ -4,17 +4,11 @@ using System.Globalization;
 public static class Utils {
     // "hh:mm:ss", days folded into the hours
     public static string FormatTimeLong(long seconds) {
-        if (seconds < 0) {
-            seconds = 0;
-        }
         return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
     }
 
     // "mm:ss"
     public static string FormatTimeInt(int seconds) {
-        if (seconds < 0) {
-            seconds = 0;
-        }
         return string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
     }
 

@@ -58,7 +58,7 @@ public static class Var {
 
     // Magnifier zoom distance: magnifyIndex -1..4 means 1x, 1x, 2x, 4x, 8x, 16x.
     public static float GetMagnifyScale(float targetZ, int magnifyIndex) {
-        int factor = magnifyIndex <= 0 ? 1 : 1 << (magnifyIndex > 4 ? 4 : magnifyIndex);
+        int factor = magnifyIndex <= 0 ? 1 : 1 << magnifyIndex;
         return targetZ / factor;
     }
 }
