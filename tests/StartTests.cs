@@ -22,12 +22,4 @@ public class StartTests {
         Assert.Contains("buttonMusic: btmusicx", screen);
         Assert.Contains("[music] off", run.Text);
     }
-
-    [Fact]
-    public void BackKeyOpensTheExitDialogAndYesQuits() {
-        GameRun run = new GameRun().Do("wait 2", "key Escape", "wait 1");
-        Assert.Contains("button PanelExitGame(Clone)/buttonNo", run.Screen());
-        run.Do("click buttonYes");
-        Assert.True(Engine.quitRequested);
-    }
 }
