@@ -235,7 +235,10 @@ public static class GameVar {
     public static bool IsTutorialBuyShowed(int index) { return GetBool("tutorial_buy_" + index, false); }
     public static void SetTutorialBuyShowed(int index) { SetBool("tutorial_buy_" + index, true); }
     public static bool IsTutorialShowed() { return GetBool("tutorial_showed", false); }
-    public static void SetTutorialShowed() { SetBool("tutorial_showed", true); }
+    public static void SetTutorialShowed() {
+        SetBool("tutorial_showed", true);
+        GameHelper.isTutorialShowed = true;
+    }
     public static bool IsTodayFreeVideoCollected() { return PlayerPrefs.GetInt("free_video_day", -1) == Today(); }
 
     // reward levels: the day (as GameController counts days) the level was last rewarded

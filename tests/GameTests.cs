@@ -56,6 +56,8 @@ public class GameTests {
 
         run.Do("click win/BtNext", "wait 2");
         Assert.Contains("panel/TextLevel: 3\n", run.Screen());
+        run.Do("click BtOK", "wait 1.5");
+        Assert.DoesNotContain("tutorialText", run.Screen());   // shown once, on the first stage played
     }
 
     [Fact]
