@@ -3,6 +3,9 @@ using UnityEngine;
 public static partial class SceneTable {
     // Scene 1: the menu, its sale panel and the 3D characters and bows.
     static void BuildMenu() {
+        Kept<SceneManager>();
+        Kept<SoundManager>();
+        Kept<MusicManager>();
         Transform world = new GameObject("World").transform;
         Transform ui = new GameObject("UI Root").transform;
         MenuScene menu = Child(ui, "MenuScene").AddComponent<MenuScene>();

@@ -41,6 +41,13 @@ public static partial class SceneTable {
         return changer;
     }
 
+    // An object kept across scenes (SceneNotDispose) with one of the game's single behaviours; a second one goes at once.
+    static void Kept<T>() where T : Component {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.AddComponent<T>();
+        go.AddComponent<SceneNotDispose>();
+    }
+
     // A panel whose show tween plays each time it opens; its end calls the method given.
     static void ShowTween(GameObject panel, MonoBehaviour target, string onFinished) {
         TweenScale tween = panel.AddComponent<TweenScale>();
