@@ -2,14 +2,12 @@ using UnityEngine;
 
 // A player's card in the game (0 me, 1 the opponent): name, level and head; its close button closes it.
 public class DialogProfile : MonoBehaviour, OnButtonClickListener {
-    EventDelegate.Callback onClosed;
-
     void Awake() {
         GameHelper.InitButtonClickListener(transform.Find("btClose"), 0, this);
     }
 
+    // onClosed: nothing in the game passes one.
     public void Init(int player, EventDelegate.Callback onClosed) {
-        this.onClosed = onClosed;
         ItemManager items = ItemManager.Instance();
         transform.Find("name").GetComponent<UILabel>().text = items.GetName(player);
         transform.Find("level").GetComponent<UILabel>().text = "Lv." + items.GetLevel(player);
@@ -18,8 +16,5 @@ public class DialogProfile : MonoBehaviour, OnButtonClickListener {
 
     public void OnButtonClick(int buttonId) {
         GameHelper.DismissDialog(gameObject);
-        if (onClosed != null) {
-            onClosed();
-        }
     }
 }
