@@ -600,6 +600,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
                 textScoreVSContainer.gameObject.SetActiveRecursively(true);
             }
 
+            GameHelper.isTutorialFromHelpButton = false;
             autoMoveBack = true;
         }
         if (GameVar.gameMode == GameMode.Single)

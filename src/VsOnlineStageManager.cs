@@ -1,6 +1,7 @@
 using UnityEngine;
 
 // Scene 2's VS online lobby: the contests (1-5) with their entry fee and prize; the map of contest c is c - 1.
+// Contest c plays at the distance of challenge level c - 1.
 // A contest the coins cover starts matching and shows MatchingScene; else the purchase panel opens.
 public class VsOnlineStageManager : MonoBehaviour, OnButtonClickListener {
     const int BUTTON_BACK = 0;
@@ -40,6 +41,7 @@ public class VsOnlineStageManager : MonoBehaviour, OnButtonClickListener {
             }
         } else {
             GameVar.contestType = buttonId;
+            GameVar.dataLevel = LevelLoader.GetChallengeLevel(buttonId - 1);
             GameVar.EntryFee = ENTRY_FEES[buttonId - 1];
             GameVar.RewardCoin = 2 * GameVar.EntryFee;
             ShowMatching(true);

@@ -164,19 +164,16 @@ public class GameTests {
     }
 
     [Fact]
-    public void HelpTutorialTextsFollowTheShotAndItsEndReturnsToTheMenu() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonHelp", "wait 0.5");
+    public void HelpPlaysStageOneWithTheTutorialAndLeftEarlyTheNextStageOpensOnItsBeginPanel() {
+        GameRun run = new GameRun();
+        GameVar.SetLevelSmallUnlockCount(0, 0);
+        run.Do("wait 2", "click buttonHelp", "wait 1");
         Assert.Contains("tutorialText: Press the screen to draw the bow", run.Screen());
-        run.Do("wait 1");
-        Assert.Contains("tutorialText: Drag to aim at the target", run.Screen());
-        run.Do("press 640 360", "wait 0.2");
-        Assert.Contains("tutorialText: Release to shoot", run.Screen());
-        run.Do("release", "wait 0.1");
-        Assert.DoesNotContain("tutorialText", run.Screen());
-        run.Do("wait 2.5");
-        Assert.Contains("TextScore: Tutorial is Over!", run.Screen());
-        run.Do("click dialogWarning/panel/BtOK", "wait 1");
-        Assert.Equal(1, Application.loadedLevel);
+        run.Do("key Escape", "wait 0.5", "click panelNormal/BtMenu", "wait 1", "click stage1", "wait 1.5");
+        Assert.Contains("panel/TextLevel: 2\n", run.Screen());
+        run.Do("click BtOK", "wait 1.5").Do(Shots(1));
+        Assert.Contains("textScoreCurrent: 10\n", run.Screen());
+        Assert.DoesNotContain("Tutorial is Over!", run.Text);
     }
 
     [Fact]

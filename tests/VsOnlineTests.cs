@@ -17,9 +17,10 @@ public class VsOnlineTests : IDisposable {
         return new GameRun("set NetConnect.port " + server.Port, setup).Do("wait 2", "click buttonVS", "wait 3");
     }
 
-    // Matched in the contest; the game scene has just opened.
-    GameRun Game(string contest = "contest1") {
-        GameRun run = Lobby().Do("click " + contest);
+    // Matched in the contest (after what the run played before); the game scene has just opened.
+    GameRun Game(string contest = "contest1", GameRun before = null) {
+        GameRun run = before == null ? Lobby() : before.Do("set NetConnect.port " + server.Port, "scene 1", "wait 2", "click buttonVS", "wait 3");
+        run.Do("click " + contest);
         for (int i = 0; i < 20 && Application.loadedLevel != 3; i++) {
             run.Do("wait 0.5");
         }
@@ -143,6 +144,13 @@ public class VsOnlineTests : IDisposable {
         screen = run.Screen();
         Assert.Contains("player/chat0: hello~", screen);
         Assert.Contains("player/chat1: hello~", screen);
+    }
+
+    [Fact]
+    public void ContestPlaysAtItsDistanceWhateverStageWasPlayedBefore() {
+        GameRun run = Game("contest1", GameTests.Stage(1, 1).Do(GameTests.Shots(1)));     // 30.5 m
+        Assert.Contains("textMagnifyDistance: 15.00", run.Screen());
+        Assert.Equal(10, Land(run.Do("wait 7"), 10));
     }
 
     [Fact]
