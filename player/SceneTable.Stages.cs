@@ -5,6 +5,7 @@ public static partial class SceneTable {
     static void BuildStages() {
         Transform ui = new GameObject("UI Root").transform;
         LevelScene levelScene = Child(ui, "LevelScene").AddComponent<LevelScene>();
+        Child(levelScene.transform, "panelLevel/textInfo").AddComponent<SelfDismiss>();
 
         VSScene vs = Hidden(ui, "panelVS").AddComponent<VSScene>();
         vs.difficultyManager = Child(vs.transform, "difficulty").AddComponent<DifficultyManager>();

@@ -27,7 +27,7 @@ public static partial class SceneTable {
     // A child that the scene starts hidden.
     static GameObject Hidden(Transform parent, string name) {
         GameObject go = Child(parent, name);
-        go.SetActive(false);
+        go.active = false;
         return go;
     }
 

@@ -51,7 +51,7 @@ public class CoinEffect : MonoBehaviour {
         for (int i = 0; i < COIN_SPRITES; i++) {
             float t = Mathf.Clamp01((elapsed - i * flight / COIN_SPRITES) / flight);
             coins[i].position = Vector3.Lerp(from.position, to.position, t);
-            coins[i].gameObject.SetActive(t > 0 && (t < 0.5f ? fromVisible : toVisible));
+            coins[i].gameObject.SetActiveRecursively(t > 0 && (t < 0.5f ? fromVisible : toVisible));
         }
     }
 }

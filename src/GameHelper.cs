@@ -7,7 +7,6 @@ public class GameHelper {
     public static bool isDailyBonusShow, isFeatureViewShowed, isNGUIWidthGet;
     public static bool isTutorialFromHelpButton, isTutorialShowed;
     public static int EnterMainSceneCount, gameTimes, vsloseTimes;
-    public static int nguiWidth = 1280, nguiHeight = 720;
 
     static GameHelper instance;
     MenuScene menuScene;
@@ -68,8 +67,6 @@ public class GameHelper {
     }
 
     public static void setNguiWidth(int width, int height) {
-        nguiWidth = width;
-        nguiHeight = height;
         isNGUIWidthGet = true;
     }
 }

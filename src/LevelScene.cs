@@ -30,8 +30,7 @@ public class LevelScene : MonoBehaviour, OnButtonClickListener {
         }
         GameHelper.InitButtonClickListener(level.Find("buttonBack").gameObject, BUTTON_BACK, this);
         textInfo = level.Find("textInfo").GetComponent<UILabel>();
-        textInfo.GetComponent<SelfDismiss>();
-        textInfo.gameObject.SetActive(false);
+        textInfo.gameObject.SetActiveRecursively(false);
 
         // back from a stage: its map; from the menu: the last map opened
         mapIndex = GameVar.levelBig;
@@ -53,10 +52,10 @@ public class LevelScene : MonoBehaviour, OnButtonClickListener {
 
     // Shows one part of the scene (an id of GameHelper.menuButtonClickId) and hides the others.
     public void ShowPart(int menuButtonClickId) {
-        panelLevel.SetActive(menuButtonClickId == PART_LEVEL);
-        panelVS.SetActive(menuButtonClickId == PART_VS);
-        panelShop.SetActive(menuButtonClickId == PART_SHOP);
-        panelVsOnline.SetActive(menuButtonClickId == PART_VS_ONLINE);
+        panelLevel.active = menuButtonClickId == PART_LEVEL;
+        panelVS.active = menuButtonClickId == PART_VS;
+        panelShop.active = menuButtonClickId == PART_SHOP;
+        panelVsOnline.active = menuButtonClickId == PART_VS_ONLINE;
         if (menuButtonClickId == PART_LEVEL) {
             ShowLevels();
         }
@@ -76,15 +75,15 @@ public class LevelScene : MonoBehaviour, OnButtonClickListener {
     // A map or stage button: its number, its lock, or its stars (stars < 0: none).
     void SetButton(GameObject button, int index, bool locked, int stars) {
         button.transform.Find("text").GetComponent<UILabel>().text = "" + (index + 1);
-        button.transform.Find("lock").gameObject.SetActive(locked);
+        button.transform.Find("lock").gameObject.SetActiveRecursively(locked);
         GameObject spriteStars = button.transform.Find("stars").gameObject;
-        spriteStars.SetActive(!locked && stars >= 0);
+        spriteStars.SetActiveRecursively(!locked && stars >= 0);
         spriteStars.GetComponent<UISprite>().spriteName = "star" + stars;
     }
 
     void ShowInfo(string text) {
         textInfo.text = text;
-        textInfo.gameObject.SetActive(true);
+        textInfo.gameObject.SetActiveRecursively(true);
     }
 
     public void OnButtonClick(int buttonId) {

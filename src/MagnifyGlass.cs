@@ -8,7 +8,7 @@ public class MagnifyGlass : MonoBehaviour {
     GameObject center;
 
     public void SetCameraVisible(bool visible) {
-        magnifier.gameObject.SetActive(visible && center != null && center.activeSelf);
+        magnifier.gameObject.SetActiveRecursively(visible && center != null && center.active);
     }
 
     public void SetMagnifierCenter(GameObject center) {

@@ -7,13 +7,13 @@ using UnityEngine;
 // The shot runs through the controller's states: Idle, StartTouching, Touching, Flying, Dead; after Dead the
 // controller moves the camera back and the archer makes ready again (Prepare, whose clip's end gives Idle).
 public class PlayerAiming : MonoBehaviour {
-    public const float PIXEL_UNITS = 0.002f;    // target units (metres on the target) a screen pixel moves the sight
-    public const float RING_WIDTH = 0.06f;
-    public const float BULLS_EYE = 0.03f;       // the inner half of the 10 ring
-    public const float SWAY = 0.12f;            // how far the aim sways, target units
-    public const float STABILISER_SWAY = 0.04f;
-    public const float WIND_DRIFT = 0.05f;      // target units a unit of wind moves the arrow
-    public const int BALLOON_SCORE = 5;         // coins a balloon gives (times the reward scale)
+    const float PIXEL_UNITS = 0.002f;       // target units (metres on the target) a screen pixel moves the sight
+    const float RING_WIDTH = 0.06f;
+    const float BULLS_EYE = 0.03f;          // the inner half of the 10 ring
+    const float SWAY = 0.12f;               // how far the aim sways, target units
+    const float STABILISER_SWAY = 0.04f;
+    const float WIND_DRIFT = 0.05f;         // target units a unit of wind moves the arrow
+    const int BALLOON_SCORE = 5;            // coins a balloon gives (times the reward scale)
     const float FLIGHT_TIME = 0.6f;
     const float AIM_TIME = 0.5f;                // the computer's aim
     const float MOVE_BACK_TIME = 1f;            // the camera's way back, see MoveBack
@@ -36,12 +36,12 @@ public class PlayerAiming : MonoBehaviour {
     readonly float[] chatTime = new float[2];
 
     // The score of a shot r target units from the centre.
-    public static int Rings(float r) {
+    static int Rings(float r) {
         return r < 10 * RING_WIDTH ? 10 - Mathf.FloorToInt(r / RING_WIDTH) : 0;
     }
 
     // Where an arrow loosed from the screen point sight after aiming t seconds lands, from the target's resting centre.
-    public static Vector2 Landing(Vector3 sight, float t, bool stabilizer, float airSpeed, int arrowIndex) {
+    static Vector2 Landing(Vector3 sight, float t, bool stabilizer, float airSpeed, int arrowIndex) {
         float sway = stabilizer ? STABILISER_SWAY : SWAY;
         float wind = airSpeed * WIND_DRIFT * (1 - Var.arrowStability[arrowIndex]);
         return new Vector2((sight.x - Screen.width / 2f) * PIXEL_UNITS + sway * Mathf.Sin(2.1f * t) + wind,
@@ -212,6 +212,6 @@ public class PlayerAiming : MonoBehaviour {
             chatTime[player] = CHAT_TIME;
         }
         chatTime[player] -= Time.deltaTime;
-        bubble.gameObject.SetActive(chatTime[player] > 0);
+        bubble.gameObject.SetActiveRecursively(chatTime[player] > 0);
     }
 }

@@ -8,7 +8,7 @@ public class PlayerChangeEquiptment : MonoBehaviour {
 
     public void ChangeBow(int bowIndex) {
         for (int i = 0; i < bows.Length; i++) {
-            bows[i].SetActive(i == bowIndex);
+            bows[i].SetActiveRecursively(i == bowIndex);
         }
     }
 
@@ -16,12 +16,12 @@ public class PlayerChangeEquiptment : MonoBehaviour {
     public void ChangeBow(int bowIndex, int magnifyIndex) {
         ChangeBow(bowIndex);
         for (int i = 0; i < magnifies.Length; i++) {
-            magnifies[i].SetActive(i == magnifyIndex);
+            magnifies[i].SetActiveRecursively(i == magnifyIndex);
         }
-        magnifyGlass.SetActive(magnifyIndex >= 0);
+        magnifyGlass.SetActiveRecursively(magnifyIndex >= 0);
     }
 
     public void DisableGlass() {
-        magnifyGlass.SetActive(false);
+        magnifyGlass.SetActiveRecursively(false);
     }
 }

@@ -2,7 +2,5 @@ public enum SoundIds {
     SOUND_BUTTON,
     SOUND_CHANGE,
     SOUND_WIN,
-    SOUND_LOSE,
-    SOUND_SHOOT,
-    SOUND_HIT
+    SOUND_LOSE
 }

@@ -23,12 +23,12 @@ public class TargetSetPosition : MonoBehaviour {
         balloonCount = balloons ? level.balloonCount : 0;
         moving = !balloons && level.targetType == 1;
         GameObject board = transform.Find("board").gameObject;
-        board.SetActive(!balloons);
+        board.SetActiveRecursively(!balloons);
         board.GetComponent<UISprite>().spriteName = "target";
         for (int i = 0; i < balloonCount; i++) {
             Transform balloon = transform.Find("balloon" + i);
             balloon.localPosition = new Vector3((i % 5 - 2) * 0.4f, i < 5 ? 0.2f : -0.2f, 0);
-            balloon.gameObject.SetActive(true);
+            balloon.gameObject.SetActiveRecursively(true);
             balloon.GetComponent<UISprite>().spriteName = "balloon";
         }
         return balloonCount;
@@ -49,8 +49,8 @@ public class TargetSetPosition : MonoBehaviour {
     public bool HitBalloon(Vector2 point) {
         for (int i = 0; i < balloonCount; i++) {
             Transform balloon = transform.Find("balloon" + i);
-            if (balloon.gameObject.activeSelf && Vector3.Distance(balloon.localPosition, point) < BALLOON_RADIUS) {
-                balloon.gameObject.SetActive(false);
+            if (balloon.gameObject.active && Vector3.Distance(balloon.localPosition, point) < BALLOON_RADIUS) {
+                balloon.gameObject.SetActiveRecursively(false);
                 return true;
             }
         }

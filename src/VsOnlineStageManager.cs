@@ -50,7 +50,7 @@ public class VsOnlineStageManager : MonoBehaviour, OnButtonClickListener {
     }
 
     void ShowMatching(bool show) {
-        matchingScene.gameObject.SetActive(show);
-        gameObject.SetActive(!show);
+        matchingScene.gameObject.active = show;
+        gameObject.active = !show;
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening {
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     public class Tweener {
         internal Transform target;
@@ -39,7 +39,7 @@ namespace DG.Tweening {
             target.gameObject.GetComponent<DOTweenRunner>().tweens.Add(t);
             return t;
         }
-        public static int DOKill(this Transform target, bool complete = false) {
+        public static int DOKill(this Transform target) {
             DOTweenRunner runner = (DOTweenRunner)target.gameObject.FindComponent(typeof(DOTweenRunner));
             if (runner == null) return 0;
             int n = runner.tweens.Count;

@@ -19,10 +19,6 @@ public class EventDelegate {
     public static void Execute(List<EventDelegate> list) {
         foreach (EventDelegate d in list.ToArray()) d.Execute();
     }
-    public static void Add(List<EventDelegate> list, EventDelegate d) { list.Add(d); }
-    public static void Add(List<EventDelegate> list, Callback c) { list.Add(new EventDelegate(c)); }
-    public static void Set(List<EventDelegate> list, EventDelegate d) { list.Clear(); list.Add(d); }
-    public static void Set(List<EventDelegate> list, Callback c) { Set(list, new EventDelegate(c)); }
 }
 
 public abstract class UITweener : MonoBehaviour {
@@ -33,9 +29,6 @@ public abstract class UITweener : MonoBehaviour {
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     float factor, startTime, direction = 1;
     bool started;
-
-    public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
-    public bool isForward { get { return direction > 0; } }
 
     protected abstract void OnUpdate(float factor);
 
@@ -68,10 +61,8 @@ public abstract class UITweener : MonoBehaviour {
         factor = direction > 0 ? 0 : 1;
         OnUpdate(factor);
     }
-    public void AddOnFinished(EventDelegate d) { onFinished.Add(d); }
+
     public void AddOnFinished(EventDelegate.Callback c) { onFinished.Add(new EventDelegate(c)); }
-    public void SetOnFinished(EventDelegate d) { EventDelegate.Set(onFinished, d); }
-    public void SetOnFinished(EventDelegate.Callback c) { EventDelegate.Set(onFinished, c); }
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener {
         T comp = go.GetComponent<T>();
@@ -117,10 +108,4 @@ public class TweenScale : UITweener {
     public Vector3 from = Vector3.one, to = Vector3.one;
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void OnUpdate(float f) { value = Vector3.Lerp(from, to, f); }
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale) {
-        TweenScale comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        return comp;
-    }
 }

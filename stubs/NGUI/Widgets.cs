@@ -4,16 +4,13 @@ using UnityEngine;
 
 public class UIRect : MonoBehaviour {
     public class AnchorPoint {
-        public float relative;
         public int absolute;
     }
-    public AnchorPoint leftAnchor = new AnchorPoint(), rightAnchor = new AnchorPoint();
     public AnchorPoint bottomAnchor = new AnchorPoint(), topAnchor = new AnchorPoint();
 }
 
 public class UIWidget : UIRect {
     public int width = 100, height = 100;
-    public int depth;
     public Color color = Color.white;
     public float alpha { get { return color.a; } set { color.a = value; } }
     public virtual void MakePixelPerfect() { }
@@ -21,11 +18,10 @@ public class UIWidget : UIRect {
 
 public class UILabel : UIWidget {
     public string text = "";
-    public int fontSize = 20;
 }
 
 public class UISprite : UIWidget {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally }
     public string spriteName = "";
     public Flip flip = Flip.Nothing;
 }
@@ -35,10 +31,9 @@ public class UITexture : UIWidget {
 }
 
 public class UIButtonColor : MonoBehaviour {
-    public enum State { Normal, Hover, Pressed, Disabled }
+    public enum State { Normal, Disabled }
     public Color defaultColor = Color.white, disabledColor = Color.gray;
     public State state = State.Normal;
-    public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 // Tapping a button runs its onClick delegates; a disabled one (isEnabled false) takes no taps, as its collider is off.
@@ -48,7 +43,7 @@ public class UIButton : UIButtonColor {
     public string hoverSprite, pressedSprite, disabledSprite;
     public System.Collections.Generic.List<EventDelegate> onClick = new System.Collections.Generic.List<EventDelegate>();
 
-    public override bool isEnabled {
+    public bool isEnabled {
         get { return enabledForTaps; }
         set {
             enabledForTaps = value;
@@ -88,6 +83,4 @@ public static class NGUITools {
         }
         return go.transform.root.gameObject.GetComponent<T>();
     }
-    public static T FindInParents<T>(Transform t) where T : Component { return t == null ? null : FindInParents<T>(t.gameObject); }
-    public static void SetActive(GameObject go, bool state) { go.SetActiveRecursively(state); }
 }

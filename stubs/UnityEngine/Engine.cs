@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's core: the frame loop and Unity's order of calls (Awake, OnEnable, Start, Update,
-// OnDisable, OnDestroy), Invoke, coroutines, deferred Destroy and scene loading through the scene table the player gives.
+// OnDestroy), Invoke, coroutines, deferred Destroy and scene loading through the scene table the player gives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -98,7 +98,7 @@ namespace UnityEngine {
                 object value = null;
                 if (t == typeof(GameObject)) value = mb.transform.Find(f.Name).gameObject;
                 else if (t == typeof(Transform)) value = mb.transform.Find(f.Name);
-                else if (typeof(Texture).IsAssignableFrom(t)) value = new Texture2D(2, 2) { name = f.Name };
+                else if (typeof(Texture).IsAssignableFrom(t)) value = new Texture2D { name = f.Name };
                 else if (typeof(Component).IsAssignableFrom(t) && t.Assembly == stubs && !t.IsAbstract) value = mb.transform.Find(f.Name).gameObject.GetComponent(t);
                 if (value != null) f.SetValue(mb, value);
             }
@@ -115,7 +115,7 @@ namespace UnityEngine {
         static void DeactivateObject(GameObject g) {
             foreach (Component c in g.components.ToArray()) {
                 Behaviour b = c as Behaviour;
-                if (b != null && b.onEnableCalled) { b.onEnableCalled = false; Call(b, "OnDisable"); }
+                if (b != null) b.onEnableCalled = false;
             }
             coroutines.RemoveAll(co => co.owner.gameObject == g);
         }
@@ -147,7 +147,7 @@ namespace UnityEngine {
         internal static void EnabledChanged(Behaviour b) {
             if (building > 0 || !b.awoken || !b.gameObject.activeInHierarchy) return;
             if (b.enabled && !b.onEnableCalled) { b.onEnableCalled = true; Call(b, "OnEnable"); }
-            else if (!b.enabled && b.onEnableCalled) { b.onEnableCalled = false; Call(b, "OnDisable"); }
+            else if (!b.enabled) b.onEnableCalled = false;
         }
         internal static void Activate(GameObject root) {
             foreach (GameObject g in Tree(root)) if (g.activeInHierarchy) ActivateObject(g);
@@ -182,7 +182,6 @@ namespace UnityEngine {
             if (go == null) {
                 Component c = (Component)o;
                 Behaviour b = c as Behaviour;
-                if (b != null && b.onEnableCalled) { b.onEnableCalled = false; Call(b, "OnDisable"); }
                 if (b != null && b.awoken) Call(b, "OnDestroy");
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
@@ -235,9 +234,6 @@ namespace UnityEngine {
             }
             RunCoroutines(false);
             RunInvokes();
-            foreach (Behaviour b in list) {
-                if (!b.destroyed && b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
-            }
             RunCoroutines(true);
             foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
             toDestroy.Clear();
@@ -272,16 +268,10 @@ namespace UnityEngine {
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay) {
             invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay });
         }
-        internal static void CancelInvoke(MonoBehaviour owner, string method) {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) {
-            return invokes.Exists(i => i.owner == owner && i.method == method);
-        }
         static void RunInvokes() {
             foreach (Invocation i in invokes.ToArray()) {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.due > Time.time + 1e-4f || !invokes.Contains(i)) continue;
+                if (i.due > Time.time + 1e-4f) continue;
                 invokes.Remove(i);
                 Call(i.owner, i.method);
             }
@@ -289,43 +279,28 @@ namespace UnityEngine {
 
         // ---- coroutines -------------------------------------------------------------------------------------------
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
-            Coroutine co = new Coroutine { owner = owner };
-            if (routine == null) { co.done = true; return co; }
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
         }
+        // Runs the routine to its next yield: null waits for the next frame, WaitForEndOfFrame for this frame's end.
         static void Step(Coroutine co) {
             co.lastStep = Time.frameCount;
-            co.endOfFrame = false;
-            co.waitFor = null;
-            co.resumeAt = 0;
-            while (co.stack.Count > 0) {
-                IEnumerator top = co.stack.Peek();
-                bool moved;
-                try {
-                    moved = top.MoveNext();
-                } catch (Exception e) {
-                    Report(e);
-                    co.done = true;
-                    return;
-                }
-                if (!moved) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-                if (y is WaitForEndOfFrame) co.endOfFrame = true;
-                else if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-                else if (y is Coroutine) co.waitFor = (Coroutine)y;
+            try {
+                co.done = !co.routine.MoveNext();
+            } catch (Exception e) {
+                Report(e);
+                co.done = true;
                 return;
             }
-            co.done = true;
+            co.endOfFrame = !co.done && co.routine.Current is WaitForEndOfFrame;
         }
         static void RunCoroutines(bool endOfFrame) {
             foreach (Coroutine co in coroutines.ToArray()) {
                 if (co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
                 if (co.endOfFrame != endOfFrame) continue;
-                if (!endOfFrame && (co.lastStep == Time.frameCount || Time.time + 1e-4f < co.resumeAt || (co.waitFor != null && !co.waitFor.done))) continue;
+                if (!endOfFrame && co.lastStep == Time.frameCount) continue;
                 Step(co);
                 if (co.done) coroutines.Remove(co);
             }

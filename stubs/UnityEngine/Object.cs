@@ -12,10 +12,8 @@ namespace UnityEngine {
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
         public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return o is Object && this == (Object)o; }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) {
             GameObject go = original as GameObject ?? (original as Component).gameObject;
@@ -24,16 +22,8 @@ namespace UnityEngine {
             Engine.Activate(copy);
             return original is Component ? (Object)copy.GetComponent(original.GetType()) : copy;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            Object o = Instantiate(original);
-            GameObject go = o as GameObject ?? ((Component)o).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static void Destroy(Object o) { Engine.Destroy(o); }
-        public static void Destroy(Object o, float delay) { Engine.Destroy(o); }
         public static void DontDestroyOnLoad(Object o) {
             GameObject go = o as GameObject ?? (o as Component).gameObject;
             go.transform.root.gameObject.keepOnLoad = true;
@@ -53,7 +43,6 @@ namespace UnityEngine {
         internal bool activeFlag = true, keepOnLoad, inScene;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene) {
             this.name = name;
@@ -64,16 +53,12 @@ namespace UnityEngine {
         }
 
         public GameObject gameObject { get { return this; } }
-        public string tag = "Untagged";
-        public int layer;
-        public bool activeSelf { get { return activeFlag; } }
         public bool activeInHierarchy {
             get { return inScene && !destroyed && activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
         // Unity 4's GameObject.active: reads as active in the hierarchy, sets the object's own flag.
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool active { get { return activeInHierarchy; } set { Engine.SetActive(this, value, false); } }
 
-        public void SetActive(bool value) { Engine.SetActive(this, value, false); }
         public void SetActiveRecursively(bool value) { Engine.SetActive(this, value, true); }
 
         internal void Attach(Component c) {
@@ -99,10 +84,6 @@ namespace UnityEngine {
             }
             return found.ToArray();
         }
-        public T GetComponentInChildren<T>() where T : class {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : (T)(object)GetComponent(typeof(T));
-        }
         public Component AddComponent(Type t) {
             Component c = (Component)Activator.CreateInstance(t, true);
             Attach(c);
@@ -121,12 +102,7 @@ namespace UnityEngine {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string method) { gameObject.SendMessage(method); }
     }
 
     public class Behaviour : Component {

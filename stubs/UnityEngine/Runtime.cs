@@ -23,7 +23,7 @@ namespace UnityEngine {
         internal static void ResetClock() { timeScale = 1; deltaTime = 0; time = 0; realtimeSinceStartup = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None, Backspace, Escape, Return, Space, Menu, X, A, B, C }
+    public enum KeyCode { None, Backspace, Escape, X }
 
     // Keys and one touch (mouse button 0), set by the player's commands; a key's release lasts one frame.
     public static class Input {
@@ -41,7 +41,7 @@ namespace UnityEngine {
         internal static void Clear() { up.Clear(); mouseHeld = false; mousePosition = Vector3.zero; }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor }
+    public enum RuntimePlatform { Android, LinuxPlayer }
 
     public static class Application {
         public static int targetFrameRate = 60;
@@ -75,9 +75,7 @@ namespace UnityEngine {
     public class Texture : Object {
         public int width = 2, height = 2;
     }
-    public class Texture2D : Texture {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Texture { }
     public class TextAsset : Object {
         public string text;
     }
@@ -102,28 +100,23 @@ namespace UnityEngine {
                 string file = Path.Combine(Folder, path + ".txt");
                 o = File.Exists(file) ? new TextAsset { name = name, text = File.ReadAllText(file) } : null;
             } else if (typeof(Texture).IsAssignableFrom(type)) {
-                o = new Texture2D(2, 2) { name = name };
+                o = new Texture2D { name = name };
             } else {
                 o = new GameObject(name, false);
             }
             if (o != null) loaded[key] = o;
             return o;
         }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     public class LightmapData {
-        public Texture2D lightmapFar, lightmapNear;
+        public Texture2D lightmapFar;
     }
     public static class LightmapSettings {
         public static LightmapData[] lightmaps = new LightmapData[0];
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute {
-        public RequireComponent(Type t) { }
-    }
 }

@@ -7,31 +7,23 @@ namespace UnityEngine {
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Vector3 localEulerAngles;
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
 
         public Vector3 position {
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-        public Quaternion rotation { get { return Quaternion.Euler(localEulerAngles.x, localEulerAngles.y, localEulerAngles.z); } set { localEulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public void Translate(Vector3 v) { localPosition = localPosition + v; }
 
-        public void SetParent(Transform p) { SetParent(p, false); }
-        public void SetParent(Transform p, bool worldPositionStays) {
+        public void SetParent(Transform p) {
             if (p == parentTransform) return;
-            Vector3 world = position;
             Engine.Moving(gameObject, () => {
                 if (parentTransform != null) parentTransform.children.Remove(this);
                 parentTransform = p;
                 if (p != null) p.children.Add(this);
             });
-            if (worldPositionStays) position = world;
         }
 
         // The child at that path; a missing one is created, since a scene holds every child its scripts look up.
