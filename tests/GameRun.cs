@@ -36,8 +36,13 @@ public class GameRun {
         foreach (KeyValuePair<FieldInfo, object> p in initialStatics) p.Key.SetValue(null, p.Value);
     }
 
+    // Runs the commands; a tap with no button to take it fails the test, as an error in the game does.
     public GameRun Do(params string[] commands) {
-        foreach (string c in commands) Commands.Execute(c);
+        foreach (string c in commands) {
+            int start = Log.Length;
+            Commands.Execute(c);
+            Assert.DoesNotContain("no button to tap", Log.ToString(start, Log.Length - start));
+        }
         Assert.Empty(Engine.Errors);
         return this;
     }

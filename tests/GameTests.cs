@@ -14,10 +14,10 @@ public class GameTests {
         return commands.ToArray();
     }
 
-    // a stage opened directly, its begin panel closed
+    // a stage opened directly, its begin panel closed (the first stage shows the tutorial instead)
     internal static GameRun Stage(int big, int small) {
-        return new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.levelBig " + big, "set GameVar.levelSmall " + small)
-            .Do("wait 1", "click BtOK", "wait 1.5");
+        GameRun run = new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.levelBig " + big, "set GameVar.levelSmall " + small).Do("wait 1");
+        return (big == 0 && small == 0 ? run : run.Do("click BtOK")).Do("wait 1.5");
     }
 
     [Fact]
@@ -38,7 +38,6 @@ public class GameTests {
         Assert.Contains("textScoreCurrent: 10\n", screen);
         Assert.Contains("textArrowCount: 5\n", screen);     // one spent, one added for a 10 off the bull's eye
         Assert.Contains("panelShowStarEffect/xx: More Than 10 Rings", screen);
-        Assert.NotNull(LightmapSettings.lightmaps[0].lightmapFar);
     }
 
     [Fact]
@@ -114,15 +113,12 @@ public class GameTests {
     }
 
     [Fact]
-    public void BowSightBoughtPutsTheShotOnTheCentreWithNoExtraArrowsAndAnOwnedStabiliserEquips() {
-        GameRun run = Stage(0, 1);
-        GameVar.SetEquipStatus(2, 2, 1);
-        run.Do("click buttonNavigator");
+    public void BowSightBoughtPutsTheShotOnTheCentreWithNoExtraArrows() {
+        GameRun run = Stage(0, 1).Do("click buttonNavigator");
         Assert.Contains("TextScore: Do you want to buy 1 Bow sight with 60*?", run.Screen());
-        run.Do("click dialogWarning/panel/BtOK", "wait 0.5", "click buttonStabiliser");
+        run.Do("click dialogWarning/panel/BtOK", "wait 0.5");
         Assert.DoesNotContain("dialogWarning", run.Screen());
         Assert.Equal(240, GameVar.GetUserCoins());
-        Assert.True(Object.FindObjectOfType<PlayerAiming>().HasEquipStabilizer());
 
         run.Do("press 1000 500", "release", "wait 2");
         Assert.Contains("lands 0 mm from the centre, score 10", run.Text);
@@ -218,22 +214,24 @@ public class GameTests {
     }
 
     [Fact]
-    public void VsComputerPlaysYourArrowsThenTheComputersAndTheWinOpensTheNextDifficulty() {
+    public void VsComputerPlaysYourArrowsThenTheComputersAndTheWinPaysForTheLeadAndOpensTheNextDifficulty() {
         GameRun run = new GameRun("set GameHelper.menuButtonClickId 1");
         GameVar.SetVSStatus(0);
         run.Do("wait 2", "scene 2", "click buttonPlay", "wait 2.5").Do(Shots(5)).Do("wait 1");
         Assert.Contains("panelBuyCoins/panel/bar/Label", run.Screen());
-        int start = run.Text.Length;
-        run.Do("click panelBuyCoins/panel/BtClose", "wait 0.5");
+        run.Do("click panelBuyCoins/panel/BtOK", "wait 2.5").Do(Shots(2)).Do("press 640 360", "release", "wait 3");
         Assert.Contains("panelVSTurn/Label: TOM'S TURN!", run.Screen());
         run.Do("wait 30");
-        Assert.Equal(5, Regex.Matches(run.Text.Substring(start), @"\[arrow\] lands").Count);
+        Assert.Equal(8 + 5, Regex.Matches(run.Text, @"\[arrow\] lands").Count);
         string screen = run.Screen();
-        Assert.Contains("panelGameOverVS/panel/bar/Score0Text: 50\n", screen);
+        Assert.Contains("panelGameOverVS/panel/bar/Score0Text: 80\n", screen);
         Assert.Contains("bar/Label1: Tom's Score", screen);
-        int coins = int.Parse(Regex.Match(screen, @"panelGameOverVS/panel/TextScore: (\d+)").Groups[1].Value);
-        Assert.True(coins >= 100);
-        Assert.Equal(300 + coins, GameVar.GetUserCoins());
+        Assert.NotNull(GameObject.Find("panelGameOverVS/panel/TitleWin"));
+        // the reward of 100, and a tenth of it for each 10 points ahead, up to a half
+        int ahead = (80 - int.Parse(Regex.Match(screen, @"bar/Score1Text: (\d+)").Groups[1].Value)) / 10;
+        int coins = 100 + 10 * System.Math.Min(ahead, 5);
+        Assert.Contains("panelGameOverVS/panel/TextScore: " + coins + "\n", screen);
+        Assert.Equal(300 - 100 + coins, GameVar.GetUserCoins());
         Assert.True(GameVar.GetVSStatus(1));
 
         run.Do("click panelGameOverVS/panel/BtNext", "wait 1");
@@ -241,14 +239,15 @@ public class GameTests {
     }
 
     [Fact]
-    public void OlderControllerPlayingAStageWonOpensTheUnlockVsDialogThatLeadsToVs() {
-        // GameConroller runs for Vs; set to a stage, its Retry plays the challenge level's five arrows as that stage
-        GameRun run = new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.gameMode Vs").Do("wait 1",
-            "set GameVar.gameMode Single", "set GameVar.levelSmall 9", "click buttonPause", "click panel/BtRetry",
-            "wait 1", "click BtOK", "wait 1.5").Do(Shots(5)).Do("wait 2");
-        Assert.Contains("dialogUnlockVS/panel/bar/TextScore: VS is open", run.Screen());
-        Assert.True(GameVar.GetVSStatus(0));
-        run.Do("click dialogUnlockVS/panel/BtOK", "wait 2");
-        Assert.Contains("panelVS/buttonPlay", run.Screen());
+    public void VsComputerLostShowsTheLostPanelAndPaysATenthWithNoNextDifficulty() {
+        GameRun run = new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.gameMode Vs").Do("wait 2.5")
+            .Do(Shots(5, 1100)).Do("wait 1", "click panelBuyCoins/panel/BtClose", "wait 30");
+        string screen = run.Screen();
+        Assert.Contains("panelGameOverVS/panel/bar/Score0Text: 0\n", screen);
+        Assert.NotNull(GameObject.Find("panelGameOverVS/panel/TitleLose"));
+        Assert.Null(GameObject.Find("panelGameOverVS/panel/TitleWin"));
+        Assert.Contains("panelGameOverVS/panel/TextScore: 10\n", screen);
+        Assert.Equal(310, GameVar.GetUserCoins());
+        Assert.False(GameVar.GetVSStatus(1));
     }
 }

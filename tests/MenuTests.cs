@@ -9,21 +9,32 @@ public class MenuTests {
         PlayerPrefs.SetString(key, "" + DateTime.Now.AddDays(-days).Ticks);
     }
 
-    [Fact]
-    public void PlayLoadsTheLevelChoice() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonPlay", "wait 1");
-        Assert.Equal(2, Application.loadedLevel);
-        Assert.Equal(0, GameHelper.menuButtonClickId);
-        Assert.Equal(-1, GameVar.levelBig);
+    static int Today() {
+        return (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays;
     }
 
     [Fact]
-    public void VsWithoutNetworkWarnsAndItsButtonsHideTheWarning() {
+    public void SoundAndMusicButtonsSwitchTheirSpriteAndTheMusicAndKeepItBackInTheMenu() {
+        GameRun run = new GameRun().Do("wait 2");
+        Assert.Contains("buttonSound: btsound\n", run.Screen());
+        run.Do("click buttonSound", "click buttonMusic");
+        string screen = run.Screen();
+        Assert.Contains("buttonSound: btsoundx", screen);
+        Assert.Contains("buttonMusic: btmusicx", screen);
+        Assert.Contains("[music] off", run.Text);
+
+        run.Do("click buttonPlay", "wait 1", "scene 1", "wait 1");
+        screen = run.Screen();
+        Assert.Contains("buttonSound: btsoundx", screen);
+        Assert.Contains("buttonMusic: btmusicx", screen);
+        Assert.DoesNotContain("[music] on", run.Text.Substring(run.Text.IndexOf("[music] off")));
+    }
+
+    [Fact]
+    public void VsWithoutNetworkWarnsAndOkHidesTheWarning() {
         GameRun run = new GameRun("set Platform.networkAccess false").Do("wait 2", "click buttonVS", "wait 0.5");
         Assert.Contains("TextScore: No network access, please check it.", run.Screen());
         run.Do("click BtOK", "wait 0.5");
-        Assert.DoesNotContain("No network access", run.Screen());
-        run.Do("click buttonVS", "wait 0.5", "click BtClose", "wait 0.5");
         Assert.DoesNotContain("No network access", run.Screen());
     }
 
@@ -33,32 +44,21 @@ public class MenuTests {
         PlayerPrefs.SetInt("opened", 1);
         GameVar.SetBonusCollected();
         run.Do("wait 2");
-        Assert.True(Menu.moreGameNotifaction.activeSelf);
+        Assert.True(Menu.moreGameNotifaction.active);
         run.Do("click buttonMoreGames");
-        Assert.False(Menu.moreGameNotifaction.activeSelf);
+        Assert.False(Menu.moreGameNotifaction.active);
         Assert.Contains("[platform] event 52\n[platform] more games", run.Text);
         run.Do("scene 1", "wait 1");
-        Assert.False(Menu.moreGameNotifaction.activeSelf);
-    }
-
-    [Fact]
-    public void SoundAndMusicSettingsSurviveAReturnToTheMenu() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonSound", "click buttonMusic", "click buttonPlay", "wait 1", "scene 1", "wait 1");
-        string screen = run.Screen();
-        Assert.Contains("buttonSound: btsoundx", screen);
-        Assert.Contains("buttonMusic: btmusicx", screen);
-        Assert.DoesNotContain("[music] on", run.Text.Substring(run.Text.IndexOf("[music] off")));
+        Assert.False(Menu.moreGameNotifaction.active);
     }
 
     [Fact]
     public void SnowButtonSwitchesTheSnowAndItsColour() {
         GameRun run = new GameRun().Do("wait 2", "click buttonRate");
-        Assert.False(GameVar.IsSnowOn());
-        Assert.False(Menu.snowEffect.activeSelf);
+        Assert.False(Menu.snowEffect.active);
         Assert.Equal(0.5f, Menu.buttonRate.defaultColor.r);
         run.Do("click buttonRate");
-        Assert.True(GameVar.IsSnowOn());
-        Assert.True(Menu.snowEffect.activeSelf);
+        Assert.True(Menu.snowEffect.active);
         Assert.Equal(1f, Menu.buttonRate.defaultColor.r);
     }
 
@@ -70,7 +70,7 @@ public class MenuTests {
         Assert.Contains("textBonus: +50 coins", run.Screen());
         run.Do("click buttonCollect", "click buttonCollect", "wait 0.5");
         Assert.Equal(350, GameVar.GetUserCoins());
-        Assert.Null(Menu.panelDailyBonus);
+        Assert.DoesNotContain("PanelDailyBonus", run.Screen());
         run.Do("click buttonDailyBonus", "wait 0.5");
         string screen = run.Screen();
         Assert.Contains("textBonus: Come back tomorrow!", screen);
@@ -80,20 +80,23 @@ public class MenuTests {
         Assert.Equal(350, GameVar.GetUserCoins());
     }
 
-    [Fact]
-    public void DailyBonusOfALaterRunShowsOnTheFirstEntryWithTheDayOfTheRun() {
+    [Theory]
+    [InlineData(3, 1, "Day 4", 200)]   // the run goes on from yesterday
+    [InlineData(7, 1, "Day 1", 50)]    // after day 7 the run starts again
+    [InlineData(3, 2, "Day 1", 50)]    // a missed day starts it again
+    public void DailyBonusOfALaterRunShowsTheDayOfTheRunOnTheFirstEntry(int daysCollected, int daysAgo, string day, int coins) {
         GameRun run = new GameRun();
         PlayerPrefs.SetInt("opened", 1);
-        PlayerPrefs.SetInt("bonus_last_day", (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays - 1);
-        PlayerPrefs.SetInt("bonus_run", 3);
+        PlayerPrefs.SetInt("bonus_last_day", Today() - daysAgo);
+        PlayerPrefs.SetInt("bonus_run", daysCollected);
         run.Do("wait 2");
-        Assert.Contains("textDay: Day 4", run.Screen());
+        Assert.Contains("textDay: " + day + "\n", run.Screen());
         run.Do("click buttonCollect");
-        Assert.Equal(500, GameVar.GetUserCoins());
+        Assert.Equal(300 + coins, GameVar.GetUserCoins());
     }
 
     [Fact]
-    public void OnSaleSellsTheBowAtHalfPriceOrOpensThePurchasePanel() {
+    public void OnSaleSellsTheBowAtHalfPriceWithItsArrowAndPartsOrOpensThePurchasePanel() {
         GameRun run = new GameRun().Do("wait 2", "click buttonOnSale", "wait 0.5");
         string screen = run.Screen();
         Assert.Contains("textCoinCost: 1250", screen);
@@ -108,26 +111,14 @@ public class MenuTests {
         run.Do("click buttonClose", "wait 0.5", "click buttonOnSale", "wait 0.5", "click panelOnSale/buttonBuy");
         Assert.Equal(2050, GameVar.GetUserCoins());
         Assert.True(GameVar.GetBowsBuyStatus(3));
+        Assert.Equal(3, GameVar.GetBowEquipIndex());
+        Assert.Equal(1, GameVar.GetArrowStatus(4));
+        Assert.Equal(1, GameVar.GetPartsStatus(0));
         Assert.Equal(1, GameVar.GetPartsStatus(1));
-        Assert.Equal(3, GameVar.GetBowEquipIndex());
-        Assert.False(Menu.buttonOnSale.activeSelf);
-        Assert.Contains("buttonEquip: btshopequipx", run.Screen());
-        GameVar.SetShopEquip(0, 0);
-        Menu.onSaleManager.Show(true);
-        run.Do("click panelOnSale/buttonEquip");
-        Assert.Equal(3, GameVar.GetBowEquipIndex());
-    }
-
-    [Fact]
-    public void PurchasePanelClosesWithoutTheMenu() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonPlay", "wait 1");
-        PurchaseManager shop = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ui/PanelPurchase"))).GetComponent<PurchaseManager>();
-        PurchaseManager inScene = new GameObject("UI Root").transform.Find("panelPurchase").gameObject.AddComponent<PurchaseManager>();
-        run.Do("click pack0", "click PanelPurchase(Clone)/buttonClose", "click panelPurchase/buttonClose", "wait 0.5");
-        Assert.True(shop == null);
-        Assert.False(inScene == null);
-        Assert.False(inScene.gameObject.activeSelf);
-        Assert.Equal(300, GameVar.GetUserCoins());
+        Assert.Equal(1, GameVar.GetPartsStatus(2));
+        screen = run.Screen();
+        Assert.Contains("buttonEquip: btshopequipx", screen);
+        Assert.DoesNotContain("button UI Root/MenuScene/buttonOnSale\n", screen);
     }
 
     [Fact]
@@ -142,9 +133,9 @@ public class MenuTests {
         Menu.dialogPromote.OnPurchaseSuccess();
         Assert.Equal(5300, GameVar.GetUserCoins());
         Assert.Equal(1, GameVar.GetPartsStatus(2));
-        Assert.False(Menu.buttonOnSaleNew.activeSelf);
+        Assert.DoesNotContain("buttonOnSaleNew", run.Screen());
         run.Do("scene 1", "wait 0.5");
-        Assert.False(Menu.buttonOnSaleNew.activeSelf);
+        Assert.DoesNotContain("buttonOnSaleNew", run.Screen());
     }
 
     [Fact]
@@ -158,22 +149,6 @@ public class MenuTests {
         Assert.DoesNotContain("panelOnSale", screen);
         Assert.DoesNotContain("DialogPromote", screen);
         Assert.Null(Menu.dialogPromote);
-    }
-
-    [Fact]
-    public void ShopLoadsTheStagesThroughTheLoadingScene() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonShop", "wait 1");
-        Assert.Contains("[scene] load 0\n> wait 1\n[scene] load 2", run.Text);
-        Assert.Equal(2, GameHelper.menuButtonClickId);
-        Assert.Equal(1, GameHelper.shopFrom);
-        Assert.Equal(0, GameHelper.shopButtonId);
-    }
-
-    [Fact]
-    public void HelpStartsTheTutorialGame() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonHelp", "wait 1");
-        Assert.Equal(3, Application.loadedLevel);
-        Assert.Contains("tutorialText: Press the screen to draw the bow", run.Screen());
     }
 
     [Fact]

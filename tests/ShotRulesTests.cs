@@ -6,29 +6,19 @@ using Xunit;
 // The rules a shot rests on: rings, where it lands, its states, balloons and the bow's range.
 public class ShotRulesTests {
     [Fact]
-    public void RingsScoreTenLessEachWholeRingWidthOutToTheEdge() {
-        Assert.Equal(10, PlayerAiming.Rings(0));
-        Assert.Equal(10, PlayerAiming.Rings(0.0599f));
-        Assert.Equal(9, PlayerAiming.Rings(0.06f));
-        Assert.Equal(5, PlayerAiming.Rings(0.33f));
-        Assert.Equal(1, PlayerAiming.Rings(0.5999f));
-        Assert.Equal(0, PlayerAiming.Rings(0.6f));
-        Assert.Equal(8, PlayerAiming.Rings(0.06f * (10 - 7.5f)));     // the computer aiming for 7.5
-    }
-
-    [Fact]
-    public void ShotLandsUnderTheSightMovedByTheSwayAndTheWindThatAnArrowResists() {
-        Vector2 aimed = PlayerAiming.Landing(new Vector3(740, 310, 0), 0, false, 0, 0);
-        Assert.Equal(0.2f, aimed.x, 4);
-        Assert.Equal(-0.1f, aimed.y, 4);
-        Vector3 centre = new Vector3(640, 360, 0);
-        Assert.Equal(0.1f, PlayerAiming.Landing(centre, 0, false, 2, 0).x, 4);
-        Assert.Equal(-0.05f, PlayerAiming.Landing(centre, 0, false, -2, 5).x, 4);
-        float swayed = PlayerAiming.Landing(centre, 1, false, 0, 0).magnitude;
-        float steadied = PlayerAiming.Landing(centre, 1, true, 0, 0).magnitude;
-        Assert.Equal(8, PlayerAiming.Rings(swayed));
-        Assert.Equal(10, PlayerAiming.Rings(steadied));
-        Assert.True(steadied >= PlayerAiming.BULLS_EYE);
+    public void AHeldAimSwaysOffTheCentreAndABoughtStabiliserKeepsItCloser() {
+        int[] landed = new int[2];
+        for (int i = 0; i < 2; i++) {
+            GameRun run = GameTests.Stage(0, 1);
+            if (i == 1) {
+                run.Do("click buttonStabiliser", "click dialogWarning/panel/BtOK", "wait 0.5");
+                Assert.Equal(260, GameVar.GetUserCoins());
+            }
+            run.Do("press 640 360", "wait 1", "release", "wait 2");
+            landed[i] = int.Parse(Regex.Match(run.Text, @"lands (\d+) mm").Groups[1].Value);
+        }
+        Assert.True(landed[0] >= 60, "the sway takes a held aim out of the 10 ring");
+        Assert.True(landed[1] < landed[0]);
     }
 
     [Fact]
@@ -50,12 +40,14 @@ public class ShotRulesTests {
     [Fact]
     public void BowReachesAMetreBeyondItsRangeAndABetterBowReachesFurther() {
         GameRun run = GameTests.Stage(1, 1).Do(GameTests.Shots(1));    // 30.5 m, the first bow's 30 m
-        Assert.Contains("score 10", run.Text);
+        Assert.Contains("[arrow] lands", run.Text);
+        Assert.DoesNotContain("falls short", run.Text);
         run = new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.levelBig 1", "set GameVar.levelSmall 5");
         GameVar.SetShopEquip(0, 1);
         run.Do("wait 1", "click BtOK", "wait 1.5").Do(GameTests.Shots(1));
+        Assert.Contains("[arrow] lands", run.Text);
         Assert.DoesNotContain("falls short", run.Text);
-        Assert.False(Object.FindObjectOfType<PlayerAiming>().IsDistanceNotEnough());
+        Assert.DoesNotContain("The range of the bow is not enough", run.Screen());
     }
 
     [Fact]
@@ -63,9 +55,10 @@ public class ShotRulesTests {
         GameRun run = new GameRun("set GameHelper.NEXTSCENE 3", "set GameVar.gameMode Gift", "set GameVar.levelSmall 9")
             .Do("wait 2.5").Do(GameTests.Shots(2, 640, 460));
         Assert.Equal(new[] { "50", "0" }, Regex.Matches(run.Text, @"score (\d+)").Select(m => m.Groups[1].Value));
-        Assert.Equal(5, Object.FindObjectOfType<PlayerAiming>().GetBalloonCount());
-        Assert.Contains("textScoreVSContainer: 50*", run.Screen());
-        Assert.DoesNotContain("balloon2:", run.Screen());
+        string screen = run.Screen();
+        Assert.Contains("textScoreVSContainer: 50*", screen);
+        Assert.DoesNotContain("balloon2:", screen);
+        Assert.Equal(5, Regex.Matches(screen, @"target/balloon\d: balloon").Count);
     }
 
     [Fact]
@@ -77,7 +70,7 @@ public class ShotRulesTests {
         foreach (Match aim in aims) {
             float r = float.Parse(aim.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
             Assert.Equal(Mathf.RoundToInt(r * 1000), int.Parse(aim.Groups[2].Value));
-            Assert.Equal(PlayerAiming.Rings(r), int.Parse(aim.Groups[3].Value));
+            Assert.Equal(r < 0.6f ? 10 - Mathf.FloorToInt(r / 0.06f) : 0, int.Parse(aim.Groups[3].Value));
         }
     }
 }

@@ -23,17 +23,44 @@ public class StagesTests {
     }
 
     [Fact]
-    public void AfterAWonStageTheStagesShowTheNextOpenAndTheStars() {
-        GameRun run = new GameRun().Do("wait 2", "click buttonPlay", "wait 1", "click stage0", "wait 1");
-        // what the game over panel of a won stage keeps
-        GameVar.SetLevelSmallUnlockCount(0, 0);
-        GameVar.SetLevelSmallStarCount(0, 0, 3);
-        Object.FindObjectOfType<GameController>().OnButtonClick((int)ButtonIds.BUTTON_GAMEOVER_MENU);
-        run.Do("wait 1");
+    public void AWinShowsItsStarsOnTheStagesAndAWorseWinKeepsTheBest() {
+        // 6 nines, 2 missed: the score and the missed-arrows tasks, and a fifth of the reward for the second star
+        GameRun run = GameTests.Stage(0, 1).Do(GameTests.Shots(6, 685)).Do(GameTests.Shots(2, 1100)).Do("wait 3");
         string screen = run.Screen();
-        Assert.Contains("panelLevel/stage0/stars: star3", screen);
-        Assert.Contains("panelLevel/stage1/stars: star0", screen);
-        Assert.Contains("panelLevel/stage2/lock: lock", screen);
+        Assert.Contains("win/tasks/task2/check: check", screen);
+        Assert.Contains("win/bar/star2: stara", screen);
+        Assert.Contains("win/bar/star3: starb", screen);
+        Assert.Contains("win/spriteRight/TextScore: 25", screen);
+        Assert.Equal(325, GameVar.GetUserCoins());
+        run.Do("click win/BtMenu", "wait 1");
+        screen = run.Screen();
+        Assert.Contains("panelLevel/stage1/stars: star2", screen);
+        Assert.Contains("panelLevel/stage2/stars: star0", screen);
+        Assert.Contains("panelLevel/stage3/lock: lock", screen);
+
+        // 3 nines, 5 missed: one star
+        run.Do("click stage1", "wait 1", "click BtOK", "wait 1.5").Do(GameTests.Shots(3, 685)).Do(GameTests.Shots(5, 1100)).Do("wait 3");
+        screen = run.Screen();
+        Assert.DoesNotContain("win/tasks/task2/check", screen);
+        Assert.Contains("win/bar/star2: starb", screen);
+        Assert.Contains("win/spriteRight/TextScore: 21", screen);
+        run.Do("click win/BtMenu", "wait 1");
+        Assert.Contains("panelLevel/stage1/stars: star2", run.Screen());
+    }
+
+    [Fact]
+    public void WinningTheLastStageOfAMapOpensTheNextMap() {
+        GameRun run = GameTests.Stage(0, 29).Do("click buttonNavigator", "click dialogWarning/panel/BtOK", "wait 0.5")
+            .Do(GameTests.Shots(7)).Do("wait 3");
+        string screen = run.Screen();
+        Assert.Contains("win/spriteLeft/score: 70", screen);
+        Assert.DoesNotContain("win/BtNext", screen);
+        run.Do("click win/BtMenu", "wait 1");
+        Assert.DoesNotContain("map1/lock", run.Screen());
+        run.Do("click map1");
+        screen = run.Screen();
+        Assert.Contains("map1: btmapon", screen);
+        Assert.Contains("panelLevel/stage0/stars: star0", screen);
     }
 
     [Fact]
@@ -55,18 +82,20 @@ public class StagesTests {
     public void MenuShopBuysAndEquipsABowAndBackReturnsToTheMenu() {
         GameRun run = new GameRun().Do("wait 2", "click buttonShop", "wait 1");
         Assert.Contains("textInfo: Bow 1\\nRange: 30 m", run.Screen());
-        run.Do("click buttonNext", "click buttonBuy");
-        Assert.NotNull(GameObject.Find("PanelPurchase(Clone)"));
-        Assert.False(GameVar.GetBowsBuyStatus(1));
+        run.Do("click buttonNext", "click buttonBuy", "click pack0");
+        Assert.Contains("PanelPurchase(Clone)/pack0/price: $0.99", run.Screen());
+        Assert.Contains("[platform] purchase coins0: not paid", run.Text);
+        run.Do("click PanelPurchase(Clone)/buttonClose", "wait 0.5");
+        string screen = run.Screen();
+        Assert.DoesNotContain("PanelPurchase", screen);
+        Assert.DoesNotContain("textStatus: Owned", screen);
 
-        GameVar.SaveCoins(1000);
+        GameVar.SaveCoins(200);     // exactly the bow's 500
         run.Do("click buttonBuy");
-        Assert.Equal(800, GameVar.GetUserCoins());
-        Assert.True(GameVar.GetBowsBuyStatus(1));
+        Assert.Equal(0, GameVar.GetUserCoins());
         Assert.Contains("textStatus: Owned", run.Screen());
         run.Do("click buttonEquip");
-        Assert.Equal(1, GameVar.GetBowEquipIndex());
-        string screen = run.Screen();
+        screen = run.Screen();
         Assert.Contains("textStatus: Equipped", screen);
         Assert.Contains("buttonEquip: btshopequipx", screen);
         Assert.DoesNotContain("button UI Root/panelShop/buttonEquip", screen);
@@ -77,9 +106,8 @@ public class StagesTests {
 
     [Fact]
     public void GameShopSellsTheArrowAndPartsTheGameButtonsThenFindOwned() {
-        GameRun run = new GameRun("set GameHelper.NEXTSCENE 3").Do("wait 2");
-        Object.FindObjectOfType<GameController>().OnButtonClick((int)ButtonIds.BUTTON_GAMEOVER_SHOP);
-        run.Do("wait 1");
+        GameRun run = GameTests.Stage(0, 0).Do(GameTests.Shots(5, 1100))
+            .Do("click panelBuyCoins/panel/BtClose", "wait 0.5", "click lose/panelBuy/btshop", "wait 1");
         string screen = run.Screen();
         Assert.Contains("tabArrows: btshoptabx", screen);
         Assert.Contains("textItem: 2/10", screen);

@@ -1,5 +1,8 @@
 using System;
-using System.Globalization;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -13,14 +16,16 @@ public class VsOnlineTests : IDisposable {
         server.Dispose();
     }
 
-    GameRun Lobby(string setup = "") {
-        return new GameRun("set NetConnect.port " + server.Port, setup).Do("wait 2", "click buttonVS", "wait 3");
+    // The lobby from the menu's VS button, the game connecting to the server (or to port): in a new run, or back in
+    // the menu after what the run played before.
+    GameRun Lobby(GameRun before = null, int port = 0) {
+        GameRun run = before == null ? new GameRun() : before.Do("scene 1");
+        return run.Do("set NetConnect.port " + (port == 0 ? server.Port : port), "wait 2", "click buttonVS", "wait 3");
     }
 
-    // Matched in the contest (after what the run played before); the game scene has just opened.
-    GameRun Game(string contest = "contest1", GameRun before = null) {
-        GameRun run = before == null ? Lobby() : before.Do("set NetConnect.port " + server.Port, "scene 1", "wait 2", "click buttonVS", "wait 3");
-        run.Do("click " + contest);
+    // Matched in the contest from the lobby; the game scene has just opened.
+    GameRun Game(string contest = "contest1", GameRun lobby = null) {
+        GameRun run = (lobby ?? Lobby()).Do("click " + contest);
         for (int i = 0; i < 20 && Application.loadedLevel != 3; i++) {
             run.Do("wait 0.5");
         }
@@ -64,6 +69,60 @@ public class VsOnlineTests : IDisposable {
         Assert.Contains(text, run.Text);
     }
 
+    // Between the game and the server: an opponent who refuses each rematch the player asks for.
+    sealed class RefusingOpponent : IDisposable {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly List<TcpClient> connections = new List<TcpClient>();
+
+        public RefusingOpponent(int serverPort) {
+            listener.Start();
+            new Thread(() => Connect(serverPort)) { IsBackground = true }.Start();
+        }
+
+        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+
+        // The server's messages go to the game as they come; the game's go to the server, but for a rematch request,
+        // answered with a refusal.
+        void Connect(int serverPort) {
+            try {
+                TcpClient game = listener.AcceptTcpClient(), server = new TcpClient("localhost", serverPort);
+                game.NoDelay = server.NoDelay = true;
+                lock (connections) {
+                    connections.Add(game);
+                    connections.Add(server);
+                }
+                new Thread(() => Copy(server, game)) { IsBackground = true }.Start();
+                StreamReader fromGame = new StreamReader(game.GetStream());
+                StreamWriter toGame = new StreamWriter(game.GetStream()) { AutoFlush = true };
+                StreamWriter toServer = new StreamWriter(server.GetStream()) { AutoFlush = true };
+                for (string line; (line = fromGame.ReadLine()) != null; ) {
+                    if (line == "rematch") {
+                        toGame.WriteLine("reject");
+                    } else {
+                        toServer.WriteLine(line);
+                    }
+                }
+            } catch (Exception) {
+                // closed
+            }
+        }
+
+        static void Copy(TcpClient from, TcpClient to) {
+            try {
+                from.GetStream().CopyTo(to.GetStream());
+            } catch (Exception) {
+                // closed
+            }
+        }
+
+        public void Dispose() {
+            listener.Stop();
+            lock (connections) {
+                connections.ForEach(c => c.Close());
+            }
+        }
+    }
+
     [Fact]
     public void MenuVsShowsTheConnectingWarningThenTheLobbyAndLaterGoesStraightThere() {
         int port = server.Port;
@@ -75,7 +134,6 @@ public class VsOnlineTests : IDisposable {
             string lobby = run.Screen();
             Assert.Contains("panelVsOnline/contest1/fee: *100", lobby);
             Assert.Contains("panelVsOnline/contest5/prize: *10000", lobby);
-            Assert.False(string.IsNullOrEmpty(ItemManager.Instance().GetUniqueId()));
 
             run.Do("click buttonBack", "wait 0.5", "click buttonVS", "wait 1");
             Assert.Equal(2, Application.loadedLevel);
@@ -86,7 +144,7 @@ public class VsOnlineTests : IDisposable {
     [Fact]
     public void LobbyNeedsTheFeeThenMatchesAnOpponentAndOpensTheGameWithTheFeeTaken() {
         GameRun run = Lobby().Do("click contest3");
-        Assert.NotNull(GameObject.Find("PanelPurchase(Clone)"));
+        Assert.Contains("PanelPurchase(Clone)/pack0", run.Screen());
 
         run.Do("click contest1", "wait 0.5");
         Assert.Contains("panelMatching/oppoWheel/head: head", run.Screen());
@@ -107,7 +165,7 @@ public class VsOnlineTests : IDisposable {
 
     [Fact]
     public void MatchingWithoutAnOpponentTimesOutBackToTheLobby() {
-        GameRun run = Lobby("set VsServer.computerPlays false").Do("click contest1", "wait 57");
+        GameRun run = Lobby().Do("set VsServer.computerPlays false", "click contest1", "wait 57");
         Assert.Contains("panelMatching", run.Screen());
         run.Do("wait 2");
         Assert.Contains("[toast] 104", run.Text);
@@ -148,7 +206,7 @@ public class VsOnlineTests : IDisposable {
 
     [Fact]
     public void ContestPlaysAtItsDistanceWhateverStageWasPlayedBefore() {
-        GameRun run = Game("contest1", GameTests.Stage(1, 1).Do(GameTests.Shots(1)));     // 30.5 m
+        GameRun run = Game("contest1", Lobby(GameTests.Stage(1, 1).Do(GameTests.Shots(1))));     // 30.5 m
         Assert.Contains("textMagnifyDistance: 15.00", run.Screen());
         Assert.Equal(10, Land(run.Do("wait 7"), 10));
     }
@@ -179,28 +237,54 @@ public class VsOnlineTests : IDisposable {
         Play(run, 10);
         run.Do("wait 1", "click panelVSOnlineRematch/panel/BtClose", "wait 1");
         Assert.Contains("[net] < left", run.Text);
-        Assert.True(ItemManager.is_oppo_left);
+        Assert.Contains("btRematch: btrematch1", run.Screen());
         Assert.DoesNotContain("button UI Root/GameController/panelVSOnlineGameOver/btRematch", run.Screen());
-    }
-
-    [Fact]
-    public void ALostGameShowsTheDisabledFreeVideoRematchNeedsTheFeeAndBackGoesToTheLobby() {
-        GameRun run = Game("contest2");
-        Assert.Equal(0, GameVar.GetUserCoins());
-        Play(run, 0);
-        Assert.Equal(2, GameVar.gameResult);
-        Assert.Contains("[sound] SOUND_LOSE", run.Text);
-        UIButton freeVideo = Controller().panelVSOnlineGameOver.Find("btFreeVideo").GetComponent<UIButton>();
-        Assert.True(freeVideo.gameObject.activeSelf);
-        Assert.False(freeVideo.isEnabled);
-        Assert.DoesNotContain("effectCoin", run.Screen());
-
-        run.Do("click btRematch");
-        Assert.True(Controller().panelPurchase.gameObject.activeSelf);
-        Assert.DoesNotContain("> rematch", run.Text);
         run.Do("click panelVSOnlineGameOver/btBack", "wait 1");
         Assert.Contains("[net] > leave 2", run.Text);
         Assert.Contains("button UI Root/panelVsOnline/contest1", run.Screen());
+    }
+
+    [Fact]
+    public void ALostGameShowsTheDisabledFreeVideoAndTheRematchAskedForNeedsTheFee() {
+        GameRun run = Game("contest2");
+        Assert.Equal(0, GameVar.GetUserCoins());
+        Play(run, 0);
+        Assert.Contains("[sound] SOUND_LOSE", run.Text);
+        string screen = run.Screen();
+        Assert.NotNull(GameObject.Find("panelVSOnlineGameOver/btFreeVideo"));
+        Assert.DoesNotContain("button UI Root/GameController/panelVSOnlineGameOver/btFreeVideo", screen);
+        Assert.DoesNotContain("effectCoin", screen);
+
+        run.Do("click btRematch");
+        Assert.Contains("panelPurchase/pack0", run.Screen());
+        Assert.DoesNotContain("> rematch", run.Text);
+        Controller().panelPurchase.GetComponent<PurchaseManager>().OnPurchaseSuccess(0);    // the store's answer
+        run.Do("click panelPurchase/buttonClose", "wait 0.5", "click btRematch", "wait 1");
+        Assert.Contains("[net] > rematch", run.Text);
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(-1, GameVar.gameResult);
+        Assert.Equal(1000 - 300, GameVar.GetUserCoins());
+    }
+
+    [Fact]
+    public void AShortShotCountsZeroAndAnOpponentWhoRefusesTheRematchTurnsItsButtonOff() {
+        using (RefusingOpponent opponent = new RefusingOpponent(server.Port)) {
+            GameRun run = Lobby(null, opponent.Port);
+            LevelLoader.GetChallengeLevel(0).distance = 40;     // a contest out of the first bow's reach
+            run = Game("contest1", run);
+            Land(run.Do("wait 7"), 10);
+            run.Do("wait 2");
+            Assert.Contains("falls short, score -1", run.Text);
+            Assert.Contains("[net] > score 0", run.Text);
+            Assert.Contains("panelScoreBoard/player0/arrow0: 0\n", run.Screen());
+
+            Play(run.Do("click dialogWarning/panel/BtClose"), 10);
+            Assert.Equal(2, GameVar.gameResult);
+            run.Do("click btRematch", "wait 1");
+            Assert.Contains("[net] < reject", run.Text);
+            Assert.Contains("btRematch: btrematch1", run.Screen());
+            Assert.Equal(3, Application.loadedLevel);
+        }
     }
 
     [Fact]
@@ -219,13 +303,13 @@ public class VsOnlineTests : IDisposable {
     [Fact]
     public void ALostConnectionShowsTheWarningThenLogsInAgainAndTheGameGoesOn() {
         GameRun run = Game();
-        string id = ItemManager.Instance().GetUniqueId();
+        string id = Regex.Match(run.Text, @"< login (\S+)").Groups[1].Value;
         server.DropClients();
         WaitFor(run, "[net] connection lost");
+        Assert.Contains("dialogWarning/panel/bar/TextScore: Connection lost, reconnecting...", run.Screen());
         WaitFor(run, "[net] < login " + id);
         run.Do("wait 1");
-        Assert.Equal("Connection lost, reconnecting...", Controller().warnText.text);
-        Assert.False(Controller().dialogWarning.gameObject.activeSelf);
+        Assert.DoesNotContain("dialogWarning", run.Screen());
 
         run.Do("wait 3");
         Land(run, 8);
