@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -16,11 +12,10 @@ public class VsOnlineTests : IDisposable {
         server.Dispose();
     }
 
-    // The lobby from the menu's VS button, the game connecting to the server (or to port): in a new run, or back in
-    // the menu after what the run played before.
-    GameRun Lobby(GameRun before = null, int port = 0) {
+    // The lobby from the menu's VS button: in a new run, or back in the menu after what the run played before.
+    GameRun Lobby(GameRun before = null) {
         GameRun run = before == null ? new GameRun() : before.Do("scene 1");
-        return run.Do("set NetConnect.port " + (port == 0 ? server.Port : port), "wait 2", "click buttonVS", "wait 3");
+        return run.Do("set NetConnect.port " + server.Port, "wait 2", "click buttonVS", "wait 3");
     }
 
     // Matched in the contest from the lobby; the game scene has just opened.
@@ -67,60 +62,6 @@ public class VsOnlineTests : IDisposable {
             run.Do("wait 0.1");
         }
         Assert.Contains(text, run.Text);
-    }
-
-    // Between the game and the server: an opponent who refuses each rematch the player asks for.
-    sealed class RefusingOpponent : IDisposable {
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        readonly List<TcpClient> connections = new List<TcpClient>();
-
-        public RefusingOpponent(int serverPort) {
-            listener.Start();
-            new Thread(() => Connect(serverPort)) { IsBackground = true }.Start();
-        }
-
-        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
-
-        // The server's messages go to the game as they come; the game's go to the server, but for a rematch request,
-        // answered with a refusal.
-        void Connect(int serverPort) {
-            try {
-                TcpClient game = listener.AcceptTcpClient(), server = new TcpClient("localhost", serverPort);
-                game.NoDelay = server.NoDelay = true;
-                lock (connections) {
-                    connections.Add(game);
-                    connections.Add(server);
-                }
-                new Thread(() => Copy(server, game)) { IsBackground = true }.Start();
-                StreamReader fromGame = new StreamReader(game.GetStream());
-                StreamWriter toGame = new StreamWriter(game.GetStream()) { AutoFlush = true };
-                StreamWriter toServer = new StreamWriter(server.GetStream()) { AutoFlush = true };
-                for (string line; (line = fromGame.ReadLine()) != null; ) {
-                    if (line == "rematch") {
-                        toGame.WriteLine("reject");
-                    } else {
-                        toServer.WriteLine(line);
-                    }
-                }
-            } catch (Exception) {
-                // closed
-            }
-        }
-
-        static void Copy(TcpClient from, TcpClient to) {
-            try {
-                from.GetStream().CopyTo(to.GetStream());
-            } catch (Exception) {
-                // closed
-            }
-        }
-
-        public void Dispose() {
-            listener.Stop();
-            lock (connections) {
-                connections.ForEach(c => c.Close());
-            }
-        }
     }
 
     [Fact]
@@ -268,23 +209,21 @@ public class VsOnlineTests : IDisposable {
 
     [Fact]
     public void AShortShotCountsZeroAndAnOpponentWhoRefusesTheRematchTurnsItsButtonOff() {
-        using (RefusingOpponent opponent = new RefusingOpponent(server.Port)) {
-            GameRun run = Lobby(null, opponent.Port);
-            LevelLoader.GetChallengeLevel(0).distance = 40;     // a contest out of the first bow's reach
-            run = Game("contest1", run);
-            Land(run.Do("wait 7"), 10);
-            run.Do("wait 2");
-            Assert.Contains("falls short, score -1", run.Text);
-            Assert.Contains("[net] > score 0", run.Text);
-            Assert.Contains("panelScoreBoard/player0/arrow0: 0\n", run.Screen());
+        GameRun run = Lobby().Do("set VsServer.computerRematches false");
+        LevelLoader.GetChallengeLevel(0).distance = 40;     // a contest out of the first bow's reach
+        run = Game("contest1", run);
+        Land(run.Do("wait 7"), 10);
+        run.Do("wait 2");
+        Assert.Contains("falls short, score -1", run.Text);
+        Assert.Contains("[net] > score 0", run.Text);
+        Assert.Contains("panelScoreBoard/player0/arrow0: 0\n", run.Screen());
 
-            Play(run.Do("click dialogWarning/panel/BtClose"), 10);
-            Assert.Equal(2, GameVar.gameResult);
-            run.Do("click btRematch", "wait 1");
-            Assert.Contains("[net] < reject", run.Text);
-            Assert.Contains("btRematch: btrematch1", run.Screen());
-            Assert.Equal(3, Application.loadedLevel);
-        }
+        Play(run.Do("click dialogWarning/panel/BtClose"), 10);
+        Assert.Equal(2, GameVar.gameResult);
+        run.Do("click btRematch", "wait 1");
+        Assert.Contains("[net] < reject", run.Text);
+        Assert.Contains("btRematch: btrematch1", run.Screen());
+        Assert.Equal(3, Application.loadedLevel);
     }
 
     [Fact]

@@ -2,7 +2,8 @@
 // players in (a unique id and a profile, kept while it runs), matches them with a computer opponent, plays 10 rounds
 // taking turns (the computer's shots sent as offsets from the target's centre, aimed as the vs-computer code aims a
 // shot worth s: 0.06 * (10 - s) away), takes each score from what the client reports, and sends the result and the
-// reward. The computer accepts a rematch, asks for one after it loses and leaves when refused; chat comes back as an echo.
+// reward. The computer accepts a rematch (unless computerRematches is off), asks for one after it loses and leaves when
+// refused; chat comes back as an echo.
 // Client to server: login ID|-, match CONTEST FEE PRIZE, cancel, score S, rematch, accept 1|0, leave 1|2, chat TEXT.
 // Server to client: login ID NAME LEVEL HEAD, matching, matched NAME LEVEL HEAD BOW, round I MYTURN BULLEYE WIND,
 // shot X Y, result 1|2|3 COINS XP LEVEL (1 win, 2 lose, 3 draw), rematch, reject, left, chat TEXT.
@@ -17,6 +18,8 @@ using System.Threading;
 public class VsServer : IDisposable {
     // Whether the computer takes matches (the player's `set VsServer.computerPlays false` leaves matching without an opponent).
     public static bool computerPlays = true;
+    // Whether the computer accepts the player's rematch (the player's `set VsServer.computerRematches false` has it refuse).
+    public static bool computerRematches = true;
     const int ROUNDS = 10, HEADS = 8;
     static readonly string[] NAMES = { "Robin", "Diana", "Tell", "Hawk", "Kate" };
 
@@ -110,7 +113,7 @@ public class VsServer : IDisposable {
                 Score(p, g, int.Parse(w[1]));
                 break;
             case "rematch":
-                if (g.left) {
+                if (g.left || !computerRematches) {
                     Send(p, "reject");
                 } else {
                     Start(p, 1 - g.first);
