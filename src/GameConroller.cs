@@ -490,6 +490,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		
 		ShowEffectStatus();
 		sceneEffectCloud=sceneCurrent.transform.FindChild("sky").GetComponent<EffectCloud>();
+		sceneEffectCloud.speed=GameVar.airSpeed;
 		
 		
 		
@@ -1428,6 +1429,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 			if(GameVar.GetUserCoins()>=Var.BUY_COIN_COST){
 				ShowPanel(Panels.PANEL_BUY,false);
 				arrowCountPlayer0+=Var.BUY_ARROW_COUNT;
+				textArrowCount.text=""+arrowCountPlayer0;
 				GameVar.SaveCoins(-Var.BUY_COIN_COST);
 				if(GameVar.gameMode==GameMode.Vs){
 					Platform.FlurryLogEvent(2010);
@@ -1690,8 +1692,8 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		
 		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btRate").gameObject,(int)ButtonIds.BUTTON_DIALOG_RATE_OK,this);
 		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btLater").gameObject,(int)ButtonIds.BUTTON_DIALOG_RATE_LATER,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btMusic").gameObject,(int)ButtonIds.BUTTON_SOUND,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btSound").gameObject,(int)ButtonIds.BUTTON_MUSIC,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btMusic").gameObject,(int)ButtonIds.BUTTON_MUSIC,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btSound").gameObject,(int)ButtonIds.BUTTON_SOUND,this);
 	}
 	
 	

@@ -600,7 +600,6 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
                 textScoreVSContainer.gameObject.SetActiveRecursively(true);
             }
 
-            GameHelper.isTutorialFromHelpButton = false;
             autoMoveBack = true;
         }
         if (GameVar.gameMode == GameMode.Single)
@@ -721,6 +720,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
         ShowEffectStatus();
 
         sceneEffectCloud = SingletonDontDestroy<SceneManager>.Instance.GetEffectCloud();
+        sceneEffectCloud.speed = GameVar.airSpeed;
 
         magnifyGlass.magDis = Var.GetMagnifyScale(targetSetPositionTarget.targetPositionZ, GameVar.GetMagnifyIndex());
         UpdateAdjustMagnify(); 
@@ -1087,6 +1087,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 		if (!flag && IsDistanceNotEnough())
 		{
 			ShowTips("The bow range is not enough", Color.red);
+			flag = true;
 		}
 		
 		if (!flag && GameVar.gameMode == GameMode.VsOnline && playerCurrent == 0)
@@ -2530,6 +2531,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			{
 				ShowPanel(Panels.PANEL_BUY, false);
 				arrowCountPlayer0 += Var.BUY_ARROW_COUNT;
+				textArrowCount.text = "" + arrowCountPlayer0;
 				GameVar.SaveCoins(-Var.BUY_COIN_COST);
 				if ((GameVar.gameMode == GameMode.Single))
 				{
@@ -2593,6 +2595,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			break;
 		case ButtonIds.BUTTON_GAMEPAUSED_MENU:
 			ShowPanel(Panels.PANEL_GAME_PAUSED, false);
+			GameHelper.isTutorialFromHelpButton = false;
 			GameHelper.menuButtonClickId = 0;
 			GameHelper.NEXTSCENE = 2;
 			Application.LoadLevel(0);

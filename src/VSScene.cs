@@ -147,9 +147,11 @@ public class VSScene: MonoBehaviour, OnButtonClickListener {
 		if (!show){
 			Vector3 pos1 = item0.transform.localPosition;
 			pos1.Set(0, 57, item0.transform.position.z);
+			item0.transform.localPosition = pos1;
 			
 			Vector3 pos2 = item1.transform.localPosition;
 			pos2.Set(-width, 57, item1.transform.position.z);
+			item1.transform.localPosition = pos2;
 			
 			TweenPosition tween1 = item0.GetComponent<TweenPosition>();
 			TweenPosition tween3 = item1.GetComponent<TweenPosition>();

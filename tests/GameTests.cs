@@ -160,16 +160,20 @@ public class GameTests {
     }
 
     [Fact]
-    public void HelpPlaysStageOneWithTheTutorialAndLeftEarlyTheNextStageOpensOnItsBeginPanel() {
+    public void HelpPlaysStageOneWithTheTutorialToItsEndAndLeftEarlyTheNextStageOpensOnItsBeginPanel() {
         GameRun run = new GameRun();
         GameVar.SetLevelSmallUnlockCount(0, 0);
         run.Do("wait 2", "click buttonHelp", "wait 1");
+        Assert.Contains("tutorialText: Press the screen to draw the bow", run.Screen());
+        run.Do("wait 2").Do(Shots(1));
+        Assert.Contains("dialogWarning/panel/bar/TextScore: Tutorial is Over!", run.Screen());
+        run.Do("click dialogWarning/panel/BtOK", "wait 1", "click buttonHelp", "wait 1");
         Assert.Contains("tutorialText: Press the screen to draw the bow", run.Screen());
         run.Do("key Escape", "wait 0.5", "click panelNormal/BtMenu", "wait 1", "click stage1", "wait 1.5");
         Assert.Contains("panel/TextLevel: 2\n", run.Screen());
         run.Do("click BtOK", "wait 1.5").Do(Shots(1));
         Assert.Contains("textScoreCurrent: 10\n", run.Screen());
-        Assert.DoesNotContain("Tutorial is Over!", run.Text);
+        Assert.DoesNotContain("Tutorial is Over!", run.Screen());
     }
 
     [Fact]
