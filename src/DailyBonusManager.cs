@@ -4,7 +4,7 @@ using UnityEngine;
 public class DailyBonusManager : MonoBehaviour, OnButtonClickListener {
     const int BUTTON_COLLECT = 0;
     const int BUTTON_CLOSE = 1;
-    const int BUTTON_HIDE = 100;
+    public const int BUTTON_HIDE = 100;
     static readonly int[] BONUS_COINS = { 50, 100, 150, 200, 300, 400, 500 };
 
     public GameObject buttonCollect, buttonClose;

@@ -4,7 +4,7 @@ using UnityEngine;
 public class DialogPromote : MonoBehaviour, OnButtonClickListener {
     public const string dialogName = "dialogPromote";
     const int BUTTON_BUY = 10000;
-    const int BUTTON_CLOSE = 10001;
+    public const int BUTTON_CLOSE = 10001;
     const int GIFT_COINS = 5000;
 
     public GameController gameScene;

@@ -1475,7 +1475,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 			ShowPanel(Panels.PANEL_GAME_OVER_VS,false);
 			
 			
-			GameHelper.menuButtonClickId=1;
+			GameHelper.menuButtonClickId=LevelScene.PART_VS;
 			GameHelper.NEXTSCENE=2;
 			Application.LoadLevel(0);
 			break;
@@ -1504,15 +1504,15 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		case ButtonIds.BUTTON_GAMEOVERVS_MENU:
 			ShowPanel(Panels.PANEL_GAME_OVER_VS,false);
 			GameHelper.NEXTSCENE=2;
-			GameHelper.menuButtonClickId=1;
+			GameHelper.menuButtonClickId=LevelScene.PART_VS;
 			Application.LoadLevel(0);
 			break;
 		case ButtonIds.BUTTON_GAMEPAUSED_MENU:
 			ShowPanel(Panels.PANEL_GAME_PAUSED,false);
 			if(GameVar.gameMode==GameMode.Vs){
-				GameHelper.menuButtonClickId=1;
+				GameHelper.menuButtonClickId=LevelScene.PART_VS;
 			}else{
-				GameHelper.menuButtonClickId=0;
+				GameHelper.menuButtonClickId=LevelScene.PART_LEVEL;
 			}
 			GameHelper.NEXTSCENE=2;
 			Application.LoadLevel(0);
@@ -1542,7 +1542,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 			//直接进入vs
 			ShowPanel(Panels.PANEL_UNLOCK_VS,false);
 			GameHelper.NEXTSCENE=2;
-			GameHelper.menuButtonClickId=1;
+			GameHelper.menuButtonClickId=LevelScene.PART_VS;
 			Application.LoadLevel(0);
 			break;
 		case ButtonIds.BUTTON_DIALOG_WARN_CANCEL:
@@ -1576,7 +1576,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		case ButtonIds.BUTTON_GAMEOVER_SHOP:
 			GameHelper.shopFrom=3;
 			GameHelper.NEXTSCENE=2;
-			GameHelper.menuButtonClickId=2;
+			GameHelper.menuButtonClickId=LevelScene.PART_SHOP;
 			Application.LoadLevel(0);
 			break;
 		case ButtonIds.BUTTON_DIALOG_WANR_OK:
@@ -1608,7 +1608,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				Application.LoadLevel(0);
 			}else if(warnType==3){
 				GameHelper.shopFrom=3;
-				GameHelper.menuButtonClickId=2;//同vs模式跳转到挑战，增加equiptment
+				GameHelper.menuButtonClickId=LevelScene.PART_SHOP;//同vs模式跳转到挑战，增加equiptment
 				GameHelper.shopButtonId=0;
 				GameHelper.NEXTSCENE=2;
 				Application.LoadLevel(0);

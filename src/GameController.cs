@@ -203,7 +203,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 
 // 海鸥漂的效果
     public void ShowSeagullOrNot(int scene_index){
-        if (scene_index < 0 || scene_index >= 5) {
+        if (scene_index < 0 || scene_index >= SceneManager.SCENE_COUNT) {
             return;
         }
         if (Var.is_seagul_show[scene_index]) {
@@ -2596,7 +2596,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 		case ButtonIds.BUTTON_GAMEPAUSED_MENU:
 			ShowPanel(Panels.PANEL_GAME_PAUSED, false);
 			GameHelper.isTutorialFromHelpButton = false;
-			GameHelper.menuButtonClickId = 0;
+			GameHelper.menuButtonClickId = LevelScene.PART_LEVEL;
 			GameHelper.NEXTSCENE = 2;
 			Application.LoadLevel(0);
 			break;
@@ -2729,7 +2729,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			//去商城
 			GameHelper.shopFrom = 3;
 			GameHelper.NEXTSCENE = 2;
-			GameHelper.menuButtonClickId = 2;
+			GameHelper.menuButtonClickId = LevelScene.PART_SHOP;
             if (!isGameWin)
 			{
 				GameHelper.shopArrowIndex = 1;
@@ -2745,7 +2745,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			
 		case ButtonIds.BUTTON_VSONLINE_BACK:
 			NetManager.Instance().Leave(2);
-			GameHelper.menuButtonClickId = 7;
+			GameHelper.menuButtonClickId = LevelScene.PART_VS_ONLINE;
 			GameHelper.NEXTSCENE = 2;
 			Application.LoadLevel(0);
 			break;
@@ -2767,7 +2767,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			break;
 			
 		case ButtonIds.BUTTON_VSONLINE_SHOP:
-			GameHelper.menuButtonClickId = 2;
+			GameHelper.menuButtonClickId = LevelScene.PART_SHOP;
 			GameHelper.shopButtonId = 0;
 			GameHelper.shopBowIndex = 1;
 			GameHelper.NEXTSCENE = 2;
@@ -2856,7 +2856,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			else if (warnType == 3)
 			{
 				GameHelper.shopFrom = 3;
-				GameHelper.menuButtonClickId = 2;
+				GameHelper.menuButtonClickId = LevelScene.PART_SHOP;
 				int shopBowIndex = 1;
 				for(int i=1; i<7; i++) 
 				{
@@ -2885,7 +2885,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 					NetManager.Instance().Leave(2);
 				}
 				GameVar.SetScenePlayCount(sceneCurrentIndex);
-				GameHelper.menuButtonClickId = 7;
+				GameHelper.menuButtonClickId = LevelScene.PART_VS_ONLINE;
 				GameHelper.NEXTSCENE = 2;
 				Application.LoadLevel(0);
 			}

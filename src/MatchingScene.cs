@@ -62,14 +62,14 @@ public class MatchingScene : MonoBehaviour {
 
     void Update() {
         if (state == STATE_ROLLING) {
-            if (oppoWheel.GetState() == 4) {
+            if (oppoWheel.GetState() == Wheel.STATE_STOPPED) {
                 ChangeState(STATE_SHOW_OPPO);
             }
             else {
                 time += Time.deltaTime;
                 if (time > 58f) {
                     Platform.ShowToast(104);
-                    vsOnlineScene.OnButtonClick(-100);
+                    vsOnlineScene.OnButtonClick(VsOnlineStageManager.BUTTON_CANCEL_MATCHING);
                 }
             }
             ShowTimeCountingDown();

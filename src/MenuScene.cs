@@ -159,7 +159,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
         if (!is_showing_connecting) {
             if (dialogWarning.active && warnType != 103) {
                 ShowPanel(DIALOG_WARNING, false);
-                OnButtonClick(DIALOG_WARNING);
+                OnButtonClick(BUTTON_VS_ONLINE);
             }
         }
 
@@ -204,9 +204,9 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
         }
         if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Backspace)) { //cuz mac has no Esc key but Backspace
             if (panelPurchase!=null) {
-                panelPurchase.OnButtonClick(100);//close
+                panelPurchase.OnButtonClick(PurchaseManager.BUTTON_CLOSE);
             } else if (dialogPromote!=null) {
-                dialogPromote.OnButtonClick(10001);//close
+                dialogPromote.OnButtonClick(DialogPromote.BUTTON_CLOSE);
             } else if (onSaleManager.gameObject.active) {
                 ShowPanel(PANEL_ONSALE, false);// close
             } else if (panelDailyBonus != null) {
@@ -227,7 +227,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
                 case DialogExitController.dialogName:
                     panelExit = null;
                     break;
-                case "dialogPurchase":
+                case PurchaseManager.dialogName:
                     panelPurchase = null;
                     break;
                 case DialogPromote.dialogName:
@@ -292,7 +292,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
                     }
                     else {
                         if (panelDailyBonus != null) {
-                            panelDailyBonus.OnButtonClick(100);//don't need callback, just close
+                            panelDailyBonus.OnButtonClick(DailyBonusManager.BUTTON_HIDE);//don't need callback, just close
                             panelDailyBonus = null;
                         }
                     }
@@ -342,7 +342,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
 
         switch (buttonId) {
             case BUTTON_PLAY:
-                GameHelper.menuButtonClickId = MenuScene.BUTTON_PLAY;
+                GameHelper.menuButtonClickId = LevelScene.PART_LEVEL;
                 GameVar.levelBig = -1;//if start from main menu, no need to use levelSelction screen
                 GameVar.levelSmall = -1;
                 Application.LoadLevel(2);
@@ -362,7 +362,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
                         NetManager.Instance().Connect(true); //connect and start VsOnlineStageManager(StartGameOnline())
                     }
                 } else {
-                    GameHelper.menuButtonClickId = 7;
+                    GameHelper.menuButtonClickId = LevelScene.PART_VS_ONLINE;
                     Application.LoadLevel(2);
                 }
                 break;
@@ -410,7 +410,7 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
                 break;
             case BUTTON_SHOP:
                 GameHelper.shopFrom = 1;
-                GameHelper.menuButtonClickId = 2;
+                GameHelper.menuButtonClickId = LevelScene.PART_SHOP;
                 GameHelper.shopButtonId = 0;
                 GameHelper.NEXTSCENE = 2;
                 Application.LoadLevel(0);

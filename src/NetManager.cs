@@ -111,7 +111,7 @@ public class NetManager {
                 }
                 if (startGameOnline) {
                     startGameOnline = false;
-                    GameHelper.menuButtonClickId = 7;
+                    GameHelper.menuButtonClickId = LevelScene.PART_VS_ONLINE;
                     Application.LoadLevel(2);
                 }
                 break;

@@ -3,7 +3,7 @@ using UnityEngine;
 // The coin packs for real money. A tap asks the store; the store calls OnPurchaseSuccess when a pack is paid.
 public class PurchaseManager : MonoBehaviour, OnButtonClickListener {
     public const string dialogName = "dialogPurchase";
-    const int BUTTON_CLOSE = 100;
+    public const int BUTTON_CLOSE = 100;
     static readonly int[] PACK_COINS = { 1000, 3000, 7000, 16000 };
     static readonly string[] PACK_PRICES = { "$0.99", "$1.99", "$3.99", "$7.99" };
 

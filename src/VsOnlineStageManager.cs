@@ -5,7 +5,7 @@ using UnityEngine;
 // A contest the coins cover starts matching and shows MatchingScene; else the purchase panel opens.
 public class VsOnlineStageManager : MonoBehaviour, OnButtonClickListener {
     const int BUTTON_BACK = 0;
-    const int BUTTON_CANCEL_MATCHING = -100;
+    public const int BUTTON_CANCEL_MATCHING = -100;
     static readonly int[] ENTRY_FEES = { 100, 300, 800, 2000, 5000 };
 
     public MatchingScene matchingScene;

@@ -7,7 +7,7 @@ public class Wheel : MonoBehaviour {
     const float STEP_TIME = 0.08f;      // a head each step
     const int STATE_ROLLING = 1;
     const int STATE_STOPPING = 2;
-    const int STATE_STOPPED = 4;
+    public const int STATE_STOPPED = 4;
 
     int state, index, rounds, stepsLeft;
     float time;
