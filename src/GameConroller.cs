@@ -734,7 +734,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				panelVSTurn.gameObject.SetActiveRecursively(true);
 				panelVSTurn.GetComponent<SelfDismiss>().SetOnFinished(new EventDelegate(this,"PanelVSDismissOnFinish"));
 				
-				UILabel e_label=(UILabel)panelVSTurn.transform.Find("Label").GetComponent<UILabel>();
+				UILabel e_label=panelVSTurn.transform.Find("Label").GetComponent<UILabel>();
 				if(playerCurrent==0){
 					e_label.text="YOUR TURN!";
 					
@@ -1458,9 +1458,8 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		case ButtonIds.BUTTON_GAMEOVER_NEXT:
 			
 			ShowPanel(Panels.PANEL_GAME_OVER,false);
-			int levelBig0=GameVar.levelBig;
 			int levelSmall0=GameVar.levelSmall+1;
-			DataLevel level=LevelLoader.getLevel(levelBig0,levelSmall0);
+			DataLevel level=LevelLoader.getLevel(GameVar.levelBig,levelSmall0);
 			if(level.mapType==1){
 				GameVar.gameMode=GameMode.Reward;
 			}else{
@@ -1650,50 +1649,50 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 	 * 初始化按钮时演
 	 */
 	private void InitButtonIds(){
-		GameHelper.InitButtonClickListener(panelGameBegin.transform.Find("panel/BtOK").gameObject,(int)ButtonIds.BUTTON_GAMESTART_OK,this);
-		GameHelper.InitButtonClickListener(panelBuyCoins.transform.Find("panel/BtOK").gameObject,(int)ButtonIds.BUTTON_BUYCOINS_OK,this);
-		GameHelper.InitButtonClickListener(panelBuyCoins.transform.Find("panel/BtClose").gameObject,(int)ButtonIds.BUTTON_BUYCOINS_CANCEL,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtMenu").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_MENU,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/BtMenu").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_MENU,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtMenu").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_MENU,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtNext").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_NEXT,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtNext").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_NEXT,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/BtRetry").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_RETRY,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtRetry").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_RETRY,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtRetry").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_RETRY,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtResume").gameObject,(int)ButtonIds.BUTTON_GAMEPAUSED_RESUME,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtRetry").gameObject,(int)ButtonIds.BUTTON_GAMEPAUSED_RETRY,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtMenu").gameObject,(int)ButtonIds.BUTTON_GAMEPAUSED_MENU,this);
-		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtMenu").gameObject,(int)ButtonIds.BUTTON_GAMEOVERVS_MENU,this);
-		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtNext").gameObject,(int)ButtonIds.BUTTON_GAMEOVERVS_NEXT,this);
-		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtRetry").gameObject,(int)ButtonIds.BUTTON_GAMEOVERVS_RETRY,this);
+		GameHelper.InitButtonClickListener(panelGameBegin.transform.Find("panel/BtOK").gameObject,ButtonIds.BUTTON_GAMESTART_OK,this);
+		GameHelper.InitButtonClickListener(panelBuyCoins.transform.Find("panel/BtOK").gameObject,ButtonIds.BUTTON_BUYCOINS_OK,this);
+		GameHelper.InitButtonClickListener(panelBuyCoins.transform.Find("panel/BtClose").gameObject,ButtonIds.BUTTON_BUYCOINS_CANCEL,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtMenu").gameObject,ButtonIds.BUTTON_GAMEOVER_MENU,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/BtMenu").gameObject,ButtonIds.BUTTON_GAMEOVER_MENU,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtMenu").gameObject,ButtonIds.BUTTON_GAMEOVER_MENU,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtNext").gameObject,ButtonIds.BUTTON_GAMEOVER_NEXT,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtNext").gameObject,ButtonIds.BUTTON_GAMEOVER_NEXT,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/BtRetry").gameObject,ButtonIds.BUTTON_GAMEOVER_RETRY,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/BtRetry").gameObject,ButtonIds.BUTTON_GAMEOVER_RETRY,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/BtRetry").gameObject,ButtonIds.BUTTON_GAMEOVER_RETRY,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtResume").gameObject,ButtonIds.BUTTON_GAMEPAUSED_RESUME,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtRetry").gameObject,ButtonIds.BUTTON_GAMEPAUSED_RETRY,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/BtMenu").gameObject,ButtonIds.BUTTON_GAMEPAUSED_MENU,this);
+		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtMenu").gameObject,ButtonIds.BUTTON_GAMEOVERVS_MENU,this);
+		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtNext").gameObject,ButtonIds.BUTTON_GAMEOVERVS_NEXT,this);
+		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/BtRetry").gameObject,ButtonIds.BUTTON_GAMEOVERVS_RETRY,this);
 		
-		GameHelper.InitButtonClickListener(buttonPause.gameObject,(int)ButtonIds.BUTTON_GAMEPAUSE,this);
-		GameHelper.InitButtonClickListener(buttonNavigator.gameObject,(int)ButtonIds.BUTTON_NAVIGATOR,this);
-		GameHelper.InitButtonClickListener(buttonStabiliser.gameObject,(int)ButtonIds.BUTTON_STABILISER,this);
+		GameHelper.InitButtonClickListener(buttonPause.gameObject,ButtonIds.BUTTON_GAMEPAUSE,this);
+		GameHelper.InitButtonClickListener(buttonNavigator.gameObject,ButtonIds.BUTTON_NAVIGATOR,this);
+		GameHelper.InitButtonClickListener(buttonStabiliser.gameObject,ButtonIds.BUTTON_STABILISER,this);
 		
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/panelBuy/btcoin").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_COIN,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/panelBuy/btshop").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_SHOP,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/panelBuy/btcoin").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_COIN,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/panelBuy/btshop").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_SHOP,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/panelBuy/btcoin").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_COIN,this);
-		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/panelBuy/btshop").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_SHOP,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/panelBuy/btcoin").gameObject,ButtonIds.BUTTON_GAMEOVER_COIN,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/win/panelBuy/btshop").gameObject,ButtonIds.BUTTON_GAMEOVER_SHOP,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/panelBuy/btcoin").gameObject,ButtonIds.BUTTON_GAMEOVER_COIN,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/lose/panelBuy/btshop").gameObject,ButtonIds.BUTTON_GAMEOVER_SHOP,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/panelBuy/btcoin").gameObject,ButtonIds.BUTTON_GAMEOVER_COIN,this);
+		GameHelper.InitButtonClickListener(panelGameOver.transform.Find("panel/reward/panelBuy/btshop").gameObject,ButtonIds.BUTTON_GAMEOVER_SHOP,this);
 		
-		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/panelBuy/btcoin").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_COIN,this);
-		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/panelBuy/btshop").gameObject,(int)ButtonIds.BUTTON_GAMEOVER_SHOP,this);
+		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/panelBuy/btcoin").gameObject,ButtonIds.BUTTON_GAMEOVER_COIN,this);
+		GameHelper.InitButtonClickListener(panelGameOverVS.transform.Find("panel/panelBuy/btshop").gameObject,ButtonIds.BUTTON_GAMEOVER_SHOP,this);
 		
-		GameHelper.InitButtonClickListener(dialogUnlockVS.transform.Find("panel/BtOK").gameObject,(int)ButtonIds.BUTTON_DIALOG_VSUNLOCK_OK,this);
-		GameHelper.InitButtonClickListener(dialogUnlockVS.transform.Find("panel/BtClose").gameObject,(int)ButtonIds.BUTTON_DIALOG_VSUNLOCK_CLOSE,this);
-		
-		
-		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtOK").gameObject,(int)ButtonIds.BUTTON_DIALOG_WANR_OK,this);
-		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtClose").gameObject,(int)ButtonIds.BUTTON_DIALOG_WARN_CANCEL,this);
+		GameHelper.InitButtonClickListener(dialogUnlockVS.transform.Find("panel/BtOK").gameObject,ButtonIds.BUTTON_DIALOG_VSUNLOCK_OK,this);
+		GameHelper.InitButtonClickListener(dialogUnlockVS.transform.Find("panel/BtClose").gameObject,ButtonIds.BUTTON_DIALOG_VSUNLOCK_CLOSE,this);
 		
 		
-		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btRate").gameObject,(int)ButtonIds.BUTTON_DIALOG_RATE_OK,this);
-		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btLater").gameObject,(int)ButtonIds.BUTTON_DIALOG_RATE_LATER,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btMusic").gameObject,(int)ButtonIds.BUTTON_MUSIC,this);
-		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btSound").gameObject,(int)ButtonIds.BUTTON_SOUND,this);
+		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtOK").gameObject,ButtonIds.BUTTON_DIALOG_WANR_OK,this);
+		GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtClose").gameObject,ButtonIds.BUTTON_DIALOG_WARN_CANCEL,this);
+		
+		
+		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btRate").gameObject,ButtonIds.BUTTON_DIALOG_RATE_OK,this);
+		GameHelper.InitButtonClickListener(panelRate.transform.Find("bg/btLater").gameObject,ButtonIds.BUTTON_DIALOG_RATE_LATER,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btMusic").gameObject,ButtonIds.BUTTON_MUSIC,this);
+		GameHelper.InitButtonClickListener(panelGamePaused.transform.Find("panel/btSound").gameObject,ButtonIds.BUTTON_SOUND,this);
 	}
 	
 	

@@ -706,8 +706,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
         UpdateArrowMaxCount(false);
         ResetAirSpeed();
 
-        int partsStaus0 = GameVar.GetPartsStatus(0);
-        arrowCountPlayer0 += partsStaus0;
+        arrowCountPlayer0 += GameVar.GetPartsStatus(0);
 
         UpdateGameText();
         
@@ -771,7 +770,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 				if(countHitBullEye == 0 && GameVar.GetArrowIndex() < suggestArrowIndex && GameVar.roundIndex < 9) {
 					suggestArrowButton.GetComponent<UISprite>().spriteName = "youxineij" + suggestArrowIndex;
                     suggestArrowButton.GetComponent<UIButton>().normalSprite = "youxineij" + suggestArrowIndex;
-                    GameHelper.InitButtonClickListener(suggestArrowButton, (ButtonIds)((int)ButtonIds.BUTTON_BUYARROW0 + suggestArrowIndex),this);
+                    GameHelper.InitButtonClickListener(suggestArrowButton, ButtonIds.BUTTON_BUYARROW0 + suggestArrowIndex,this);
                     suggestArrowText.text = "Try better arrows.\n Win higher records.";
                     panelSuggestArrow.SetActiveRecursively(true);
 				} else {
@@ -2673,8 +2672,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			ShowEffectStatus();
 			break;
 		case ButtonIds.BUTTON_NAVIGATOR:
-			int navigator = GameVar.GetPartsStatus(1);
-			if (navigator >= 1)
+			if (GameVar.GetPartsStatus(1) >= 1)
 			{
 				playerAiming.SetHasEquipNavigator(true);
 				ShowEffectStatus();
@@ -2686,8 +2684,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			}
 			break;
 		case ButtonIds.BUTTON_STABILISER:
-			int stabilizer = GameVar.GetPartsStatus(2);
-			if (stabilizer >= 1)
+			if (GameVar.GetPartsStatus(2) >= 1)
 			{
 				playerAiming.SetHasEquipStabilizer(true);
 				ShowEffectStatus();

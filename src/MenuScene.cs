@@ -76,10 +76,8 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
         GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtClose"), BUTTON_DIALOG_CANCEL, this);
         GameHelper.InitButtonClickListener(dialogWarning.transform.Find("panel/BtOK"), BUTTON_DIALOG_CANCEL, this);
 
-        Boolean musicOn = GameVar.GetSoundOn();
-        SetMusicButtonStatus(musicOn);
-        Boolean soundOn = GameVar.GetMusicOn();
-        SetSoundButtonStatus(soundOn);
+        SetMusicButtonStatus(GameVar.GetSoundOn());
+        SetSoundButtonStatus(GameVar.GetMusicOn());
 
         GameHelper.EnterMainSceneCount++;
 
@@ -118,9 +116,8 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
     }
 
     void Start() {
-        GameObject arrowObject = arrowTypeChanger.ChangeArrow(GameVar.GetCharacterIndex(), true);
-        LoopAnimation loopAnim = arrowObject.GetComponent<LoopAnimation>();
-        loopAnim.SetAnimationNames("shejianposs", "huxi");
+        GameObject character = arrowTypeChanger.ChangeArrow(GameVar.GetCharacterIndex(), true);
+        character.GetComponent<LoopAnimation>().SetAnimationNames("shejianposs", "huxi");
         MusicManager.GetInstance().SetMusicOn(GameVar.GetMusicOn());
 
         // attentation: whether to show or hide buttons on sale

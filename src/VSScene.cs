@@ -182,7 +182,7 @@ public class VSScene: MonoBehaviour, OnButtonClickListener {
 		tween2.enabled = true;
 		
 		Texture2D t = (Texture2D)Resources.Load("player" + difficultyCurrent, typeof(Texture2D));
-		item1.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture)t;
+		item1.transform.Find("Player").GetComponent<UITexture>().mainTexture = t;
 		
 		Resources.UnloadUnusedAssets();
 	}

@@ -20,7 +20,7 @@ namespace UnityEngine {
             GameObject copy = Engine.Clone(go, null);
             copy.name = go.name + "(Clone)";
             Engine.Activate(copy);
-            return original is Component ? (Object)copy.GetComponent(original.GetType()) : copy;
+            return original is Component ? copy.GetComponent(original.GetType()) : copy;
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static void Destroy(Object o) { Engine.Destroy(o); }
