@@ -167,7 +167,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 
     private int[] suggestArrow = new int[]{2, 4, 6, 8, 9};
     private int suggestArrowIndex = 1;
-    private int xscore = -1;
+    private int lastShotScore = -1;
 
     int pendingTop;
     private int[] pendingArray = new int[10];
@@ -1068,28 +1068,28 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 	
 	private void ShowNoticeTips()
 	{
-		bool flag = false;
+		bool tipShown = false;
 		if (GameVar.airSpeed != 0.0f && !GameVar.IsNoticeWindShow())
 		{
 			ShowTips("This stage has joined the effect of the wind", Color.green);
 			GameVar.SetNoticeWindShow();
-			flag = true;
+			tipShown = true;
 		}
 		
-		if (!flag && !GameVar.IsNoticeTargetMoveShow() && GameVar.gameMode == GameMode.Single && GameVar.dataLevel.targetType == 1)
+		if (!tipShown && !GameVar.IsNoticeTargetMoveShow() && GameVar.gameMode == GameMode.Single && GameVar.dataLevel.targetType == 1)
 		{
 			ShowTips("The target will move  this stage", Color.green);
 			GameVar.SetNoticeTargetMoveShow();
-			flag = true;
+			tipShown = true;
 		}
 
-		if (!flag && IsDistanceNotEnough())
+		if (!tipShown && IsDistanceNotEnough())
 		{
 			ShowTips("The bow range is not enough", Color.red);
-			flag = true;
+			tipShown = true;
 		}
 		
-		if (!flag && GameVar.gameMode == GameMode.VsOnline && playerCurrent == 0)
+		if (!tipShown && GameVar.gameMode == GameMode.VsOnline && playerCurrent == 0)
 		{
 			if (timeCountingDown < 10)
 			{
@@ -1137,63 +1137,63 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 					panelNormal.SetActiveRecursively(true);
 
 					int updateIndex = 1;
-					DataLevel dataLevel2 = GameVar.dataLevel;
+					DataLevel dataLevel = GameVar.dataLevel;
 					UILabel[] labelTasks = new UILabel[3];
-					UILabel[] labels2 = new UILabel[3];
+					UILabel[] labelCounts = new UILabel[3];
 					UISprite[] spriteChecks = new UISprite[3];
 					
 					labelTasks[0] = panelNormal.transform.Find("tasks/task0").GetComponent<UILabel>();
 					labelTasks[1] = panelNormal.transform.Find("tasks/task1").GetComponent<UILabel>();
 					labelTasks[2] = panelNormal.transform.Find("tasks/task2").GetComponent<UILabel>();
 					
-					labels2[0] = panelNormal.transform.Find("tasks/task0/Label").GetComponent<UILabel>();
-					labels2[1] = panelNormal.transform.Find("tasks/task1/Label").GetComponent<UILabel>();
-					labels2[2] = panelNormal.transform.Find("tasks/task2/Label").GetComponent<UILabel>();
+					labelCounts[0] = panelNormal.transform.Find("tasks/task0/Label").GetComponent<UILabel>();
+					labelCounts[1] = panelNormal.transform.Find("tasks/task1/Label").GetComponent<UILabel>();
+					labelCounts[2] = panelNormal.transform.Find("tasks/task2/Label").GetComponent<UILabel>();
 					
 					spriteChecks[0] = panelNormal.transform.Find("tasks/task0/check").GetComponent<UISprite>();
 					spriteChecks[1] = panelNormal.transform.Find("tasks/task1/check").GetComponent<UISprite>();
 					spriteChecks[2] = panelNormal.transform.Find("tasks/task2/check").GetComponent<UISprite>();
 					
 					labelTasks[0].text = starStrings[3];
-					labels2[0].text = "" + GameVar.dataLevel.scoreTarget;
+					labelCounts[0].text = "" + GameVar.dataLevel.scoreTarget;
 					spriteChecks[0].enabled = (scoreTotalPlayer0 >= GameVar.dataLevel.scoreTarget) ? true : false;
 					spriteChecks[1].enabled = false;
 					spriteChecks[2].enabled = false;
 					
-					if (dataLevel2.target9Count > 0)
+					if (dataLevel.target9Count > 0)
 					{
 						labelTasks[updateIndex].text = starStrings[0];
-						labels2[updateIndex].text = "" + GameVar.dataLevel.target9Count;	
-						if (count9Ring >= dataLevel2.target9Count)
+						labelCounts[updateIndex].text = "" + GameVar.dataLevel.target9Count;	
+						if (count9Ring >= dataLevel.target9Count)
 						{
 							spriteChecks[updateIndex].enabled = true;
 						}
 						updateIndex++;
 					}
 					
-					if (dataLevel2.target10Count > 0)
+					if (dataLevel.target10Count > 0)
 					{
 						labelTasks[updateIndex].text = starStrings[1];
-						labels2[updateIndex].text = "" + GameVar.dataLevel.target10Count;
-						if (count10Ring >= dataLevel2.target10Count)
+						labelCounts[updateIndex].text = "" + GameVar.dataLevel.target10Count;
+						if (count10Ring >= dataLevel.target10Count)
 						{
 							spriteChecks[updateIndex].enabled = true;
 						}
 						updateIndex++;
 					}
 					
-					if ((updateIndex < 3) && (dataLevel2.missCount > 0))
+					if ((updateIndex < 3) && (dataLevel.missCount > 0))
 					{
 						labelTasks[updateIndex].text = starStrings[4];
-						labels2[updateIndex].text = "" + GameVar.dataLevel.missCount;
+						labelCounts[updateIndex].text = "" + GameVar.dataLevel.missCount;
 						updateIndex++;
 					}
 					
-					if ((updateIndex < 3) && (dataLevel2.bullEyeCount > 0))
+					if ((updateIndex < 3) && (dataLevel.bullEyeCount > 0))
 					{
 						labelTasks[updateIndex].text = starStrings[2];
-						labels2[updateIndex].text = "" + GameVar.dataLevel.bullEyeCount;
-						if (countHitBullEye >= dataLevel2.bullEyeCount)
+						labelCounts[updateIndex].text = "" + GameVar.dataLevel.bullEyeCount;
+						if (countHitBullEye >= dataLevel.bullEyeCount)
 						{
 							spriteChecks[updateIndex].enabled = true;
 						}
@@ -1318,12 +1318,12 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 				if (reward > 0)
 				{
 					//显示反馈
-					Transform t = panelVSOnlineGameOver.Find("effectCoin");
+					Transform effectCoin = panelVSOnlineGameOver.Find("effectCoin");
 					
-					t.GetComponent<UILabel>().text = "+" + reward + "*";
-					TweenPosition tweenPosition = t.GetComponent<TweenPosition>();
-					TweenAlpha tweenAlpha = t.GetComponent<TweenAlpha>();
-					TweenScale tweenScale = t.GetComponent<TweenScale>();
+					effectCoin.GetComponent<UILabel>().text = "+" + reward + "*";
+					TweenPosition tweenPosition = effectCoin.GetComponent<TweenPosition>();
+					TweenAlpha tweenAlpha = effectCoin.GetComponent<TweenAlpha>();
+					TweenScale tweenScale = effectCoin.GetComponent<TweenScale>();
 					tweenPosition.ResetToBeginning();
 					tweenAlpha.ResetToBeginning();
 					tweenScale.ResetToBeginning();
@@ -1340,12 +1340,12 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 				if (expr > 0)
 				{
 					//显示反馈
-					Transform t2 = panelVSOnlineGameOver.Find("effectExpr");
+					Transform effectExpr = panelVSOnlineGameOver.Find("effectExpr");
 					
-					t2.GetComponent<UILabel>().text = "+" + expr + "XP";
-					TweenPosition tweenPosition2 = t2.GetComponent<TweenPosition>();
-					TweenAlpha tweenAlpha2 = t2.GetComponent<TweenAlpha>();
-					TweenScale tweenScale2 = t2.GetComponent<TweenScale>();
+					effectExpr.GetComponent<UILabel>().text = "+" + expr + "XP";
+					TweenPosition tweenPosition2 = effectExpr.GetComponent<TweenPosition>();
+					TweenAlpha tweenAlpha2 = effectExpr.GetComponent<TweenAlpha>();
+					TweenScale tweenScale2 = effectExpr.GetComponent<TweenScale>();
 					tweenPosition2.ResetToBeginning();
 					tweenAlpha2.ResetToBeginning();
 					tweenScale2.ResetToBeginning();
@@ -1453,16 +1453,16 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 					{
 						int starCount = 1;
 						int updateIndex = 1;
-						DataLevel dataLevel2 = GameVar.dataLevel;
+						DataLevel dataLevel = GameVar.dataLevel;
 						UILabel[] labelTasks = new UILabel[3];
-						UILabel[] labels2 = new UILabel[3];
+						UILabel[] labelCounts = new UILabel[3];
 						UISprite[] spriteChecks = new UISprite[3];
 						labelTasks[0] = panelGameOver.transform.Find("panel/win/tasks/task0").GetComponent<UILabel>();
 						labelTasks[1] = panelGameOver.transform.Find("panel/win/tasks/task1").GetComponent<UILabel>();
 						labelTasks[2] = panelGameOver.transform.Find("panel/win/tasks/task2").GetComponent<UILabel>();
-						labels2[0] = panelGameOver.transform.Find("panel/win/tasks/task0/Label").GetComponent<UILabel>();
-						labels2[1] = panelGameOver.transform.Find("panel/win/tasks/task1/Label").GetComponent<UILabel>();
-						labels2[2] = panelGameOver.transform.Find("panel/win/tasks/task2/Label").GetComponent<UILabel>();
+						labelCounts[0] = panelGameOver.transform.Find("panel/win/tasks/task0/Label").GetComponent<UILabel>();
+						labelCounts[1] = panelGameOver.transform.Find("panel/win/tasks/task1/Label").GetComponent<UILabel>();
+						labelCounts[2] = panelGameOver.transform.Find("panel/win/tasks/task2/Label").GetComponent<UILabel>();
 						spriteChecks[0] = panelGameOver.transform.Find("panel/win/tasks/task0/check").GetComponent<UISprite>();
 						spriteChecks[1] = panelGameOver.transform.Find("panel/win/tasks/task1/check").GetComponent<UISprite>();
 						spriteChecks[2] = panelGameOver.transform.Find("panel/win/tasks/task2/check").GetComponent<UISprite>();
@@ -1471,17 +1471,17 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 						UISprite spriteStar1 = panelGameOver.transform.Find("panel/win/bar/star3").GetComponent<UISprite>();
 						
 						labelTasks[0].text = "Require Score";
-						labels2[0].text = "" + GameVar.dataLevel.scoreTarget;
+						labelCounts[0].text = "" + GameVar.dataLevel.scoreTarget;
 						spriteChecks[0].enabled = true;
 						spriteChecks[1].enabled = false;
 						spriteChecks[2].enabled = false;
 						
-						if (dataLevel2.target9Count > 0)
+						if (dataLevel.target9Count > 0)
 						{
 							labelTasks[updateIndex].text = "More Than 9 Rings";
-							labels2[updateIndex].text = "" + GameVar.dataLevel.target9Count;
+							labelCounts[updateIndex].text = "" + GameVar.dataLevel.target9Count;
 							
-							if (count9Ring >= dataLevel2.target9Count)
+							if (count9Ring >= dataLevel.target9Count)
 							{
 								starCount++;
 								spriteChecks[updateIndex].enabled = true;
@@ -1489,11 +1489,11 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 							updateIndex++;
 						}
 						
-						if (dataLevel2.target10Count > 0)
+						if (dataLevel.target10Count > 0)
 						{
 							labelTasks[updateIndex].text = "More Than 10 Rings";
-							labels2[updateIndex].text = "" + GameVar.dataLevel.target10Count;
-							if (count10Ring >= dataLevel2.target10Count)
+							labelCounts[updateIndex].text = "" + GameVar.dataLevel.target10Count;
+							if (count10Ring >= dataLevel.target10Count)
 							{
 								starCount++;
 								spriteChecks[updateIndex].enabled = true;
@@ -1501,11 +1501,11 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 							updateIndex++;
 						}
 						
-						if ((updateIndex < 3) && (dataLevel2.missCount > 0))
+						if ((updateIndex < 3) && (dataLevel.missCount > 0))
 						{
 							labelTasks[updateIndex].text = "Missed arrows less than";
-							labels2[updateIndex].text = "" + GameVar.dataLevel.missCount;
-							if (countMiss <= dataLevel2.missCount)
+							labelCounts[updateIndex].text = "" + GameVar.dataLevel.missCount;
+							if (countMiss <= dataLevel.missCount)
 							{
 								starCount++;
 								spriteChecks[updateIndex].enabled = true;
@@ -1513,11 +1513,11 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 							updateIndex++;
 						}
 						
-						if ((updateIndex < 3) && (dataLevel2.bullEyeCount > 0))
+						if ((updateIndex < 3) && (dataLevel.bullEyeCount > 0))
 						{
 							labelTasks[updateIndex].text = "Hit The Bull's Eye";
-							labels2[updateIndex].text = "" + GameVar.dataLevel.bullEyeCount;
-							if (countHitBullEye >= dataLevel2.bullEyeCount)
+							labelCounts[updateIndex].text = "" + GameVar.dataLevel.bullEyeCount;
+							if (countHitBullEye >= dataLevel.bullEyeCount)
 							{
 								starCount++;
 								spriteChecks[updateIndex].enabled = true;
@@ -1745,8 +1745,8 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 	{
 		if (dialogPromote == null)
 		{
-			GameObject obj = Instantiate(Resources.Load("ui/DialogPromote")) as GameObject;
-			dialogPromote = obj.GetComponent<DialogPromote>();
+			GameObject promoteObj = Instantiate(Resources.Load("ui/DialogPromote")) as GameObject;
+			dialogPromote = promoteObj.GetComponent<DialogPromote>();
 			dialogPromote.gameScene = this;
 		}
 	}
@@ -1849,7 +1849,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 
 	public void AddScore(int score)
 	{
-        xscore = score;
+        lastShotScore = score;
 		isShooted = true;
 
 		if (score < 0)
@@ -1985,7 +1985,7 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 			return;
 		}
 
-		if (xscore == -1 && !isDialogDistanceWarnShow && playerAiming.IsDistanceNotEnough())
+		if (lastShotScore == -1 && !isDialogDistanceWarnShow && playerAiming.IsDistanceNotEnough())
 		{
 			warnType = 3;
 			ShowPanel(Panels.PANEL_WARNING, true);
@@ -2246,47 +2246,47 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 		}
 
 		float realWidth = NGUITools.FindInParents<UIWidget>(panelShowStarEffect).width;
-		float total = realWidth / 2;
+		float halfWidth = realWidth / 2;
 		
 		panelShowStarEffect.SetActiveRecursively(true);
 		Vector3 v = panelShowStarEffect.transform.localPosition;
-		panelShowStarEffect.transform.localPosition = new Vector3(total + 154, v.y, v.z);
+		panelShowStarEffect.transform.localPosition = new Vector3(halfWidth + 154, v.y, v.z);
 
 		TweenPosition tp = panelShowStarEffect.GetComponent<TweenPosition>();
 		TweenAlpha ta = panelShowStarEffect.GetComponent<TweenAlpha>();
 		tp.ResetToBeginning();
 		ta.ResetToBeginning();
-		tp.from = new Vector3(total + 154, v.y, v.z);
-		tp.to = new Vector3(total - 154, v.y, v.z);
+		tp.from = new Vector3(halfWidth + 154, v.y, v.z);
+		tp.to = new Vector3(halfWidth - 154, v.y, v.z);
 		tp.PlayForward();
 		ta.delay = tp.duration + 2.5f;
 		ta.PlayForward();
 
 		UILabel labelStarContent = panelShowStarEffect.transform.Find("xx").GetComponent<UILabel>();
-		UILabel labelStarContent2 = panelShowStarEffect.transform.Find("yy").GetComponent<UILabel>();
+		UILabel labelStarCount = panelShowStarEffect.transform.Find("yy").GetComponent<UILabel>();
 		
 		int starType = pendingArray[pendingTop - 1];
         
 		labelStarContent.text = starStrings[starType];
 		if (starType == STAR_TYPE_9_RING)
 		{
-			labelStarContent2.text = "" + GameVar.dataLevel.target9Count;
+			labelStarCount.text = "" + GameVar.dataLevel.target9Count;
 		}
 		else if (starType == STAR_TYPE_10_RING)
 		{
-			labelStarContent2.text = "" + GameVar.dataLevel.target10Count;
+			labelStarCount.text = "" + GameVar.dataLevel.target10Count;
 		}
 		else if (starType == STAR_TYPE_SCORE)
 		{
-			labelStarContent2.text = "" + GameVar.dataLevel.scoreTarget;
+			labelStarCount.text = "" + GameVar.dataLevel.scoreTarget;
 		}
 		else if (starType == STAR_TYPE_MISS)
 		{
-			labelStarContent2.text = "" + GameVar.dataLevel.missCount;
+			labelStarCount.text = "" + GameVar.dataLevel.missCount;
 		}
 		else if (starType == STAR_TYPE_HIT_BULLEYE)
 		{
-			labelStarContent2.text =  "" + GameVar.dataLevel.bullEyeCount;
+			labelStarCount.text =  "" + GameVar.dataLevel.bullEyeCount;
 		}
 		pendingTop--;
 	}
@@ -2379,8 +2379,8 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 		oppo.Find("name").GetComponent<UILabel>().text = ItemManager.Instance().GetName(1);
 		oppo.Find("player/head").GetComponent<UISprite>().spriteName = "head" + ItemManager.Instance().GetIconIndex(1);
 		
-		GameObject cube = panelVSOnlineGameOver.Find("rewardBg").gameObject;
-		CoinEffect coinEffect = cube.GetComponent<CoinEffect>();
+		GameObject rewardBg = panelVSOnlineGameOver.Find("rewardBg").gameObject;
+		CoinEffect coinEffect = rewardBg.GetComponent<CoinEffect>();
 		if (GameVar.gameResult == 1)
 		{
 			coinEffect.Init(true, GameVar.RewardCoin, 2.5f, false, exprBar, null, true, false);
@@ -2395,9 +2395,9 @@ public class GameController : MonoBehaviour, InputDelegate, OnButtonClickListene
 
 		}
 
-		TweenScale tweenScaleCube = cube.GetComponent<TweenScale>();
-		tweenScaleCube.ResetToBeginning();
-		tweenScaleCube.PlayForward();
+		TweenScale tweenScaleRewardBg = rewardBg.GetComponent<TweenScale>();
+		tweenScaleRewardBg.ResetToBeginning();
+		tweenScaleRewardBg.PlayForward();
 	}
 	
 	public void HideScoreBoard()
