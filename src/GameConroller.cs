@@ -76,7 +76,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 	private int bowIndex=-1;
 	
 	private EffectCloud sceneEffectCloud;
-	private int xscore=-1;
+	private int lastShotScore=-1;
 	
 	public SoundManager soundManager;
 	
@@ -196,8 +196,8 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				tutorialHandTimer+=Time.deltaTime/Time.timeScale;
 				if(tutorialHandTimer>=0.2f){
 					tutorialHandTimer=0;
-					GameObject a=tutorialHand.transform.Find("Sprite").gameObject;
-					a.SetActiveRecursively(!a.active);
+					GameObject handSprite=tutorialHand.transform.Find("Sprite").gameObject;
+					handSprite.SetActiveRecursively(!handSprite.active);
 				}
 				tutorialHandBg.gameObject.SetActiveRecursively(false);
 			}else{
@@ -734,14 +734,14 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				panelVSTurn.gameObject.SetActiveRecursively(true);
 				panelVSTurn.GetComponent<SelfDismiss>().SetOnFinished(new EventDelegate(this,"PanelVSDismissOnFinish"));
 				
-				UILabel e_label=panelVSTurn.transform.Find("Label").GetComponent<UILabel>();
+				UILabel turnLabel=panelVSTurn.transform.Find("Label").GetComponent<UILabel>();
 				if(playerCurrent==0){
-					e_label.text="YOUR TURN!";
+					turnLabel.text="YOUR TURN!";
 					
 				}else{
-					e_label.text=Var.vsOppoNames[GameVar.DifficultyGet()]+"'S TURN!";
+					turnLabel.text=Var.vsOppoNames[GameVar.DifficultyGet()]+"'S TURN!";
 				}
-				e_label.MakePixelPerfect();
+				turnLabel.MakePixelPerfect();
 				
 				break;
 			case Panels.PANEL_GAME_BEGIN:
@@ -786,14 +786,14 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				Platform.ShowFeatureView();
 				
 				UISprite loseSprite=panelGameOver.transform.Find("panel/lose").GetComponent<UISprite>();
-				UISprite winSprite=panelGameOver.transform.Find("panel/reward").GetComponent<UISprite>();
-				UISprite winSprite0=panelGameOver.transform.Find("panel/win").GetComponent<UISprite>();
+				UISprite rewardSprite=panelGameOver.transform.Find("panel/reward").GetComponent<UISprite>();
+				UISprite winSprite=panelGameOver.transform.Find("panel/win").GetComponent<UISprite>();
 				if(GameVar.gameMode==GameMode.Single&&scoreTotalPlayer0<GameVar.dataLevel.scoreTarget){
 					if(soundManager!=null)
 						soundManager.PlaySound(SoundIds.SOUND_LOSE);
-					winSprite.gameObject.SetActiveRecursively(false);
+					rewardSprite.gameObject.SetActiveRecursively(false);
 					loseSprite.gameObject.SetActiveRecursively(true);
-					winSprite0.gameObject.SetActiveRecursively(false);
+					winSprite.gameObject.SetActiveRecursively(false);
 					
 					
 				}else{
@@ -811,18 +811,18 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						UILabel[] aimTipTexts=new UILabel[3];
 						UILabel[] aimScoreTexts=new UILabel[3];
 						UISprite[] aimFlags=new UISprite[3];
-						aimTipTexts[0]=winSprite0.transform.Find("tasks/task0").GetComponent<UILabel>();
-						aimTipTexts[1]=winSprite0.transform.Find("tasks/task1").GetComponent<UILabel>();
-						aimTipTexts[2]=winSprite0.transform.Find("tasks/task2").GetComponent<UILabel>();
-						aimScoreTexts[0]=winSprite0.transform.Find("tasks/task0/Label").GetComponent<UILabel>();
-						aimScoreTexts[1]=winSprite0.transform.Find("tasks/task1/Label").GetComponent<UILabel>();
-						aimScoreTexts[2]=winSprite0.transform.Find("tasks/task2/Label").GetComponent<UILabel>();
-						aimFlags[0]=winSprite0.transform.Find("tasks/task0/check").GetComponent<UISprite>();
-						aimFlags[1]=winSprite0.transform.Find("tasks/task1/check").GetComponent<UISprite>();
-						aimFlags[2]=winSprite0.transform.Find("tasks/task2/check").GetComponent<UISprite>();
+						aimTipTexts[0]=winSprite.transform.Find("tasks/task0").GetComponent<UILabel>();
+						aimTipTexts[1]=winSprite.transform.Find("tasks/task1").GetComponent<UILabel>();
+						aimTipTexts[2]=winSprite.transform.Find("tasks/task2").GetComponent<UILabel>();
+						aimScoreTexts[0]=winSprite.transform.Find("tasks/task0/Label").GetComponent<UILabel>();
+						aimScoreTexts[1]=winSprite.transform.Find("tasks/task1/Label").GetComponent<UILabel>();
+						aimScoreTexts[2]=winSprite.transform.Find("tasks/task2/Label").GetComponent<UILabel>();
+						aimFlags[0]=winSprite.transform.Find("tasks/task0/check").GetComponent<UISprite>();
+						aimFlags[1]=winSprite.transform.Find("tasks/task1/check").GetComponent<UISprite>();
+						aimFlags[2]=winSprite.transform.Find("tasks/task2/check").GetComponent<UISprite>();
 						
-						UISprite spriteStar2=winSprite0.transform.Find("bar/star2").GetComponent<UISprite>();
-						UISprite spriteStar3=winSprite0.transform.Find("bar/star3").GetComponent<UISprite>();
+						UISprite spriteStar2=winSprite.transform.Find("bar/star2").GetComponent<UISprite>();
+						UISprite spriteStar3=winSprite.transform.Find("bar/star3").GetComponent<UISprite>();
 						
 						aimTipTexts[0].text="Require Score";
 						aimScoreTexts[0].text=""+GameVar.dataLevel.scoreTarget;
@@ -888,23 +888,23 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						}
 						GameVar.SetLevelSmallStarCount(GameVar.levelBig,GameVar.levelSmall,starCount);
 						
-						winSprite.gameObject.SetActiveRecursively(false);
-						winSprite0.gameObject.SetActiveRecursively(true);
+						rewardSprite.gameObject.SetActiveRecursively(false);
+						winSprite.gameObject.SetActiveRecursively(true);
 						loseSprite.gameObject.SetActiveRecursively(false);
 						
 						
 						if(scoreTotalPlayer0>GameVar.GetLevelHighestScore(GameVar.levelBig,GameVar.levelSmall)){
-							winSprite0.transform.Find("spriteLeft/newRecord").gameObject.SetActiveRecursively(true);
+							winSprite.transform.Find("spriteLeft/newRecord").gameObject.SetActiveRecursively(true);
 							Platform.FlurryLogEvent(1100+GameVar.levelBig*30+GameVar.levelSmall);
 						}else{
-							winSprite0.transform.Find("spriteLeft/newRecord").gameObject.SetActiveRecursively(false);
+							winSprite.transform.Find("spriteLeft/newRecord").gameObject.SetActiveRecursively(false);
 						}
-						winSprite0.transform.Find("spriteLeft/score").GetComponent<UILabel>().text=""+scoreTotalPlayer0;
+						winSprite.transform.Find("spriteLeft/score").GetComponent<UILabel>().text=""+scoreTotalPlayer0;
 						
-						winSprite0.transform.Find("spriteRight/TextScore").GetComponent<UILabel>().text=""+coinCount;
+						winSprite.transform.Find("spriteRight/TextScore").GetComponent<UILabel>().text=""+coinCount;
 					
 						if(GameVar.levelSmall>=29){
-							winSprite0.transform.Find("BtNext").gameObject.SetActiveRecursively(false);
+							winSprite.transform.Find("BtNext").gameObject.SetActiveRecursively(false);
 						}
 						
 					}else{//奖励模式
@@ -912,14 +912,14 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						
 						GameVar.SetRewardLevelTime(GameVar.levelBig*30+GameVar.levelSmall);
 						
-						winSprite.gameObject.SetActiveRecursively(true);
+						rewardSprite.gameObject.SetActiveRecursively(true);
 						loseSprite.gameObject.SetActiveRecursively(false);
-						winSprite0.gameObject.SetActiveRecursively(false);
+						winSprite.gameObject.SetActiveRecursively(false);
 						
-						winSprite.transform.Find("TextScore").GetComponent<UILabel>().text=""+coinCount;
+						rewardSprite.transform.Find("TextScore").GetComponent<UILabel>().text=""+coinCount;
 						
 						if(GameVar.levelSmall>=29){
-							winSprite.transform.Find("BtNext").gameObject.SetActiveRecursively(false);
+							rewardSprite.transform.Find("BtNext").gameObject.SetActiveRecursively(false);
 						}
 					}
 
@@ -956,7 +956,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				
 				UISprite loseSpriteVS=panelGameOverVS.transform.Find("panel/TitleLose").GetComponent<UISprite>();
 				UISprite winSpriteVS=panelGameOverVS.transform.Find("panel/TitleWin").GetComponent<UISprite>();
-				UITexture winSpriteVS2=panelGameOverVS.transform.Find("panel/resultbg").GetComponent<UITexture>();
+				UITexture resultBackground=panelGameOverVS.transform.Find("panel/resultbg").GetComponent<UITexture>();
 				UILabel labelScore=panelGameOverVS.transform.Find("panel/TextScore").GetComponent<UILabel>();
 				UILabel labelScore0=panelGameOverVS.transform.Find("panel/bar/Score0Text").GetComponent<UILabel>();
 				UILabel labelScore1=panelGameOverVS.transform.Find("panel/bar/Score1Text").GetComponent<UILabel>();
@@ -971,7 +971,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						soundManager.PlaySound(SoundIds.SOUND_LOSE);
 					winSpriteVS.gameObject.active=false;
 					loseSpriteVS.gameObject.active=true;
-					winSpriteVS2.gameObject.active=false;
+					resultBackground.gameObject.active=false;
 					
 					coinCountVS=GameVar.dataLevel.coinReward/10;
 					
@@ -980,7 +980,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						soundManager.PlaySound(SoundIds.SOUND_WIN);
 					winSpriteVS.gameObject.active=true;
 					loseSpriteVS.gameObject.active=false;
-					winSpriteVS2.gameObject.active=true;
+					resultBackground.gameObject.active=true;
 					
 					GameVar.SetVSStatus(GameVar.DifficultyGet()+1);
 					
@@ -1138,9 +1138,9 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 	
 	void ShowAddArrowEffect(){
 		(textEffectArrowCountTwo).gameObject.SetActiveRecursively(true);
-		TweenAlpha aa=textEffectArrowCountTwo.GetComponent<TweenAlpha>();
-		aa.PlayForward();
-		aa.ResetToBeginning();
+		TweenAlpha tweenAlpha=textEffectArrowCountTwo.GetComponent<TweenAlpha>();
+		tweenAlpha.PlayForward();
+		tweenAlpha.ResetToBeginning();
 	}
 	
 	public bool IsLastArrow(int score){
@@ -1190,7 +1190,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 	 * 完成一轮射击的计时器
 	 */
 	public void AddScore(int score){
-		xscore=score;
+		lastShotScore=score;
 		
 		if(score<0){
 			score=0;
@@ -1271,7 +1271,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 			return;
 		}
 		
-		if(xscore==-1&&!isDialogDistanceWarnShow&&playerAiming.IsDistanceNotEnough()){
+		if(lastShotScore==-1&&!isDialogDistanceWarnShow&&playerAiming.IsDistanceNotEnough()){
 			warnType=3;
 			ShowPanel(Panels.PANEL_WARNING,true);
 			isDialogDistanceWarnShow=true;
@@ -1289,7 +1289,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 						
 						isOpponentFirstShoot=true;
 						
-						playerAiming.DestroyAndDestoryArrows();
+						playerAiming.DestroyArrows();
 						ShowPanel(Panels.PANEL_VS,true);
 					}else{
 						ShowPanel(Panels.PANEL_BUY,true);
@@ -1450,7 +1450,7 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 				
 				isOpponentFirstShoot=true;
 				
-				playerAiming.DestroyAndDestoryArrows();
+				playerAiming.DestroyArrows();
 				ShowPanel(Panels.PANEL_VS,true);
 			}else
 				ShowPanel(Panels.PANEL_GAME_OVER,true);
@@ -1458,14 +1458,14 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 		case ButtonIds.BUTTON_GAMEOVER_NEXT:
 			
 			ShowPanel(Panels.PANEL_GAME_OVER,false);
-			int levelSmall0=GameVar.levelSmall+1;
-			DataLevel level=LevelLoader.getLevel(GameVar.levelBig,levelSmall0);
+			int nextLevelSmall=GameVar.levelSmall+1;
+			DataLevel level=LevelLoader.getLevel(GameVar.levelBig,nextLevelSmall);
 			if(level.mapType==1){
 				GameVar.gameMode=GameMode.Reward;
 			}else{
 				GameVar.gameMode=GameMode.Single;
 			}
-			GameVar.levelSmall=levelSmall0;
+			GameVar.levelSmall=nextLevelSmall;
 			
 			GameHelper.NEXTSCENE=3;
 			Application.LoadLevel(0);
@@ -1562,15 +1562,15 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 			ShowPanel(Panels.PANEL_RATE,false);
 			break;
 		case ButtonIds.BUTTON_SOUND:
-			bool m=!GameVar.GetMusicOn();
-			GameVar.SetMusicOn(m);
-			SetSoundButtonStatus(m);
-			MusicManager.GetInstance().SetMusicOn(m);
+			bool musicOn=!GameVar.GetMusicOn();
+			GameVar.SetMusicOn(musicOn);
+			SetSoundButtonStatus(musicOn);
+			MusicManager.GetInstance().SetMusicOn(musicOn);
 			break;
 		case ButtonIds.BUTTON_MUSIC:
-			bool mm=!GameVar.GetSoundOn();
-			GameVar.SetSoundOn(mm);
-			SetMusicButtonStatus(mm);
+			bool soundOn=!GameVar.GetSoundOn();
+			GameVar.SetSoundOn(soundOn);
+			SetMusicButtonStatus(soundOn);
 			break;
 		case ButtonIds.BUTTON_GAMEOVER_SHOP:
 			GameHelper.shopFrom=3;
@@ -1620,26 +1620,26 @@ public class GameConroller:MonoBehaviour,InputDelegate,OnButtonClickListener,Gam
 	 * 设置音乐按钮状态
 	 */
 	private void SetMusicButtonStatus(bool musicOn){
-		UISprite con=panelGamePaused.transform.Find("panel/btMusic").GetComponent<UISprite>();
+		UISprite musicButton=panelGamePaused.transform.Find("panel/btMusic").GetComponent<UISprite>();
 		if(musicOn){
-			(con).GetComponent<UISprite>().spriteName="btmusic";
-			(con).GetComponent<UIButton>().normalSprite="btmusic";
+			(musicButton).GetComponent<UISprite>().spriteName="btmusic";
+			(musicButton).GetComponent<UIButton>().normalSprite="btmusic";
 		}else{
-			(con).GetComponent<UISprite>().spriteName="btmusicx";
-			(con).GetComponent<UIButton>().normalSprite="btmusicx";
+			(musicButton).GetComponent<UISprite>().spriteName="btmusicx";
+			(musicButton).GetComponent<UIButton>().normalSprite="btmusicx";
 		}
 	}
 	/**
 	 * 设置音效按钮状态
 	 */
 	private void SetSoundButtonStatus(bool soundOn){
-		UISprite con=panelGamePaused.transform.Find("panel/btSound").GetComponent<UISprite>();
+		UISprite soundButton=panelGamePaused.transform.Find("panel/btSound").GetComponent<UISprite>();
 		if(soundOn){
-			(con).GetComponent<UISprite>().spriteName="btsound";
-			(con).GetComponent<UIButton>().normalSprite="btsound";
+			(soundButton).GetComponent<UISprite>().spriteName="btsound";
+			(soundButton).GetComponent<UIButton>().normalSprite="btsound";
 		}else{
-			(con).GetComponent<UISprite>().spriteName="btsoundx";
-			(con).GetComponent<UIButton>().normalSprite="btsoundx";
+			(soundButton).GetComponent<UISprite>().spriteName="btsoundx";
+			(soundButton).GetComponent<UIButton>().normalSprite="btsoundx";
 		}
 	}
 	

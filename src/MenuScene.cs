@@ -128,9 +128,9 @@ public class MenuScene : Singleton<MenuScene>, OnButtonClickListener {
             ShowButtonGift(false);
         }
         else if (!buttonOnSale.active) {
-            UISprite s0 = buttonOnSaleNew.GetComponent<UISprite>();
-            s0.bottomAnchor.absolute = 0 + 280;
-            s0.topAnchor.absolute = 98 + 280;
+            UISprite giftButtonSprite = buttonOnSaleNew.GetComponent<UISprite>();
+            giftButtonSprite.bottomAnchor.absolute = 0 + 280;
+            giftButtonSprite.topAnchor.absolute = 98 + 280;
         }
         // attentation: whether to show or hide buttons on sale
 

@@ -50,7 +50,7 @@ public class PlayerAiming : MonoBehaviour {
 
     public void Init() {
         scene = (GameSceneDelegate)FindObjectOfType(typeof(GameSceneDelegate));
-        DestroyAndDestoryArrows();
+        DestroyArrows();
         state = GameState.Prepare;
         vsShot = false;
         arrowIndex = GameVar.GetArrowIndex();
@@ -192,7 +192,7 @@ public class PlayerAiming : MonoBehaviour {
     }
 
     // Clears the arrows in the target; the controller starts the next turn Idle.
-    public void DestroyAndDestoryArrows() {
+    public void DestroyArrows() {
         foreach (GameObject arrow in arrows) {
             Destroy(arrow);
         }

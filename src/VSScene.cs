@@ -153,10 +153,10 @@ public class VSScene: MonoBehaviour, OnButtonClickListener {
 			pos2.Set(-width, 57, item1.transform.position.z);
 			item1.transform.localPosition = pos2;
 			
-			TweenPosition tween1 = item0.GetComponent<TweenPosition>();
-			TweenPosition tween3 = item1.GetComponent<TweenPosition>();
-			tween1.enabled = false;
-			tween3.enabled = false;
+			TweenPosition tweenItem0 = item0.GetComponent<TweenPosition>();
+			TweenPosition tweenItem1 = item1.GetComponent<TweenPosition>();
+			tweenItem0.enabled = false;
+			tweenItem1.enabled = false;
 
 			item0.transform.Find("Player").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("player" + difficultyLast, typeof(Texture2D));
 
