@@ -152,11 +152,11 @@ public class VsServer : IDisposable {
     void Round(Player p, Game g) {
         int shooter = Shooter(g);
         double wind = Math.Round((random.NextDouble() * 2 - 1) * (g.contest - 1), 1) + 0.0;   // + 0.0: no "-0"
-        Send(p, "round", g.round, 1 - shooter, g.contest <= 3 ? 1 : 0, F(wind));
+        Send(p, "round", g.round, 1 - shooter, g.contest <= 3 ? 1 : 0, FormatNumber(wind));
         if (shooter == 1) {
             double s = Math.Min(10, 5 + 0.8 * g.contest + 2 * random.NextDouble());
             double r = 0.06 * (10 - s), a = random.NextDouble() * 2 * Math.PI;
-            Send(p, "shot", F(r * Math.Cos(a)), F(r * Math.Sin(a)));
+            Send(p, "shot", FormatNumber(r * Math.Cos(a)), FormatNumber(r * Math.Sin(a)));
         }
     }
 
@@ -176,7 +176,7 @@ public class VsServer : IDisposable {
     }
 
     static int Level(Player p) { return 1 + p.xp / 100; }
-    static string F(double x) { return x.ToString("0.####", CultureInfo.InvariantCulture); }
+    static string FormatNumber(double x) { return x.ToString("0.####", CultureInfo.InvariantCulture); }
 
     static void Send(Player p, params object[] words) {
         p.output.WriteLine(string.Join(" ", words));

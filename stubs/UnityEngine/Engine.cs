@@ -45,7 +45,7 @@ namespace UnityEngine {
         }
 
         // ---- messages -------------------------------------------------------------------------------------------
-        static MethodInfo Find(Type t, string name) {
+        static MethodInfo FindMethod(Type t, string name) {
             string key = t.FullName + ":" + name;
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
@@ -56,7 +56,7 @@ namespace UnityEngine {
             return m;
         }
         public static object Call(Component c, string name) {
-            MethodInfo m = Find(c.GetType(), name);
+            MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return null;
             try {
                 return m.Invoke(c, null);
